@@ -1,0 +1,7 @@
+/// <summary>
+/// An achievement with no progress; Unlock is its only operation.
+/// </summary>
+public interface IAchievSimple
+{
+	void Unlock();
+}

@@ -1,0 +1,22 @@
+/// <summary>
+/// Opens FreeGiftScreen with the quest controller as its model.
+/// </summary>
+public class ResultScreenButtonQuestReward : ResultScreenButton
+{
+    public override ButtonType type
+    {
+        get { return ButtonType.QuestRewardTimer; }
+    }
+
+    public override bool isEnable
+    {
+        get { return SingletonMonoBehaviour<PlayerQuestController>.instance.isEnableGift; }
+    }
+
+    public override void NotificationOnClick()
+    {
+        // Set before selecting the screen, as with the free gift.
+        FreeGiftScreen.giftModel = SingletonMonoBehaviour<PlayerQuestController>.instance;
+        SingletonMonoBehaviour<ScreenController>.instance.SelectScreen<FreeGiftScreen>(true);
+    }
+}

@@ -1,0 +1,122 @@
+using System.Collections.Generic;
+using UnityEngine;
+/// <summary>
+/// Pools traffic by CollisionType; every instance is either in ActiveList or in its type's inactive
+/// list.
+/// </summary>
+public class TrafficPool
+{
+    List<Traffic>[] _inactiveLists;
+    List<Traffic> _activeList;
+    List<Traffic> _allObjects;
+
+    public TrafficPool(Transform parent, List<TrafficGenerator.TrafficEntry> trafficeEntries)
+    {
+        _activeList = new List<Traffic>();
+        // One inactive list per CollisionType value, indexed by the enum's integer value.
+        _inactiveLists = new List<Traffic>[EnumCount<Traffic.CollisionType>.Count];
+        for (int i = 0; i < _inactiveLists.Length; i++)
+        {
+            _inactiveLists[i] = new List<Traffic>();
+        }
+
+        _allObjects = new List<Traffic>();
+        foreach (var o in trafficeEntries)
+        {
+            for (int i = 0; i < o.maxCount; i++)
+            {
+                var instance = Object.Instantiate<Traffic>(o.traffic);
+                instance.transform.parent = parent;
+                instance.gameObject.SetActive(false);
+                _inactiveLists[(int)instance.collisionType].Add(instance);
+
+                _allObjects.Add(instance);
+            }
+        }
+
+    }
+
+    public void DeactivateAll()
+    {
+        foreach (var o in _activeList)
+        {
+            o.gameObject.SetActive(false);
+            // Clearing after the loop keeps the list intact while it is iterated.
+            _inactiveLists[(int)o.collisionType].Add(o);
+        }
+
+        _activeList.Clear();
+    }
+
+    public void CleanUp()
+    {
+        for (int i = 0; i < _allObjects.Count; i++)
+        {
+            Object.DestroyImmediate(_allObjects[i].gameObject);
+        }
+    }
+
+    /// <summary>
+    /// Creates a traffic object from the inactive pool
+    /// </summary>
+    public Traffic Create(Traffic.CollisionType collisionType, Vector3 position)
+    {
+        if (_inactiveLists[(int)collisionType].Count == 0)
+        {
+            return null;
+        }
+
+        var s = _inactiveLists[(int)collisionType];
+        // A random pick spreads the spawns across the different prefabs of the same type.
+        int index = UnityEngine.Random.Range(0, s.Count);
+        Traffic o = s[index];
+        _inactiveLists[(int)collisionType].RemoveAt(index);
+        _activeList.Add(o);
+
+        o.transform.position = position;
+        // A yaw of 180 degrees faces the car along -Z.
+        o.transform.rotation = Quaternion.Euler(new Vector3(0,180,0));
+        o.GetComponent<CarController>().enabled = true;
+        // Rigidbody mass properties are recomputed in case the reused instance was altered.
+        o.GetComponent<Rigidbody>().ResetCenterOfMass();
+        o.GetComponent<Rigidbody>().ResetInertiaTensor();
+        o.gameObject.SetActive(true);
+        return o;
+    }
+
+    /// <summary>
+    /// Destroys a traffic object and places in the inactive pool
+    /// </summary>
+    /// <param name="traffic"></param>
+    public void Destroy(Traffic traffic)
+    {
+        if (traffic == null)
+        {
+            return;
+        }
+
+        // Calling Destroy on an object that is already inactive would add it to the inactive list
+        // a second time.
+        _activeList.Remove(traffic);
+        _inactiveLists[(int)traffic.collisionType].Add(traffic);
+        traffic.gameObject.SetActive(false);
+    }
+
+    /// <summary>
+    /// Number of active traffic objects, filtered by [collisionType]
+    /// </summary>
+    public int GetActiveCount(Traffic.CollisionType collisionType)
+    {
+        var count = 0;
+        for (int i = 0; i < _activeList.Count; i++)
+        {
+            if (_activeList[i].collisionType == collisionType)
+            {
+                count++;
+            }
+        }
+        return count;
+    }
+
+    public List<Traffic> ActiveList { get { return _activeList; } }
+}

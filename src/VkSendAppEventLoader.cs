@@ -1,0 +1,80 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using com.calroRix.VkUnityPlugin;
+using com.calroRix.VkUnityPlugin.MiniJSON;
+using UnityEngine;
+
+public class VkSendAppEventLoader
+{
+    public VkSendAppEventLoader()
+    {
+
+    }
+
+    public string Error { get; private set; }
+
+    public IEnumerator Send(string userId, int eventId)
+    {
+        if (eventId < 2)
+        {
+            Error = "Event id must be biggest then 2!";
+            yield break;
+        }
+
+        bool isLoad = true;
+
+        string url = string.Format("secure.addAppEvent?user_id={0}&activity_id={1}&client_secret={2}",
+                        userId,
+                        eventId,
+                        VkApi.VkSetts.clientSecret
+                        );
+
+        if (string.IsNullOrEmpty(VkApi.CurrentToken.secure_token))
+        {
+            yield return VkApi.VkApiInstance.LoadSecureAccessToken();
+            if (string.IsNullOrEmpty(VkApi.CurrentToken.secure_token))
+            {
+                Error = "can't load secure token";
+                yield break;
+            }
+        }
+
+        var request = new VKRequest
+        {
+            url = url,
+            CallBackFunction = r =>
+            {
+                if (r.error != null)
+                {
+                    Error = r.error.error_msg;
+                }
+                else
+                {
+                    try
+                    {
+                        ParseResponse(r.response);
+                    }
+                    catch (Exception ex)
+                    {
+                        Error = ex.Message;
+                    }
+                }
+                isLoad = false;
+            }
+        };
+
+        VkApi.VkApiInstance.Call(request, true);
+
+        while (isLoad)
+            yield return new WaitForEndOfFrame();
+    }
+
+    private void ParseResponse(string response)
+    {
+        var releactObject = Json.Deserialize(response) as Dictionary<string, object>;
+        var value = releactObject["response"];
+        if (Convert.ToInt32(value) != 1)
+            Error = "Unknow error";
+    }
+}
