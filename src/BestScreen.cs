@@ -8,7 +8,7 @@ public class BestScreen : IScreen
 	void Awake ()
 	{
 		next.onClick.Add (new EventDelegate (() => {
-            ScreenController.instance.SelectScreen<ResultScreen>(addToHistory : true);
+            ScreenController.instance.SelectScreen<ResultScreen>(updateBackLink : true);
 		}));
 	}
 }

@@ -247,14 +247,14 @@ public class OptionsScreen : IScreen
     private void OnMusicClick()
     {
         SoundManager.IsMusicEnable = !SoundManager.IsMusicEnable;
-        SoundEffect se = (SoundManager.IsMusicEnable) ? SoundEffect.MenuToggleOn : SoundEffect.MenuToggleOff;
+        SoundEffect se = (SoundManager.IsMusicEnable) ? SoundEffect.MenuCheckboxCheck : SoundEffect.MenuCheckboxUncheck;
         SoundManager.instance.PlaySfx2D(se, false);
     }
 
     private void OnSoundClick()
     {
         SoundManager.IsSoundEnable = !SoundManager.IsSoundEnable;
-        SoundEffect se = (SoundManager.IsSoundEnable) ? SoundEffect.MenuToggleOn : SoundEffect.MenuToggleOff;
+        SoundEffect se = (SoundManager.IsSoundEnable) ? SoundEffect.MenuCheckboxCheck : SoundEffect.MenuCheckboxUncheck;
         SoundManager.instance.PlaySfx2D(se, false);
     }
 

@@ -495,8 +495,8 @@ public class PlayerCar : MonoBehaviour
         var col = collider.GetComponent<Collectible>();
         if (col != null)
         {
-            // Only coins pay; every collectible is told it was picked up.
-            if (col.type == CollectibleType.Coins)
+            // Only donuts pay; every collectible is told it was picked up.
+            if (col.type == CollectibleType.Donuts)
             {
                 SingletonMonoBehaviour<PlayerProfile>.instance.ChangeDonuts(col.amount, true);
             }

@@ -115,7 +115,7 @@ public class ResultScreen : IScreen
         foreach (var item in buttons)
         {
             var isCurrent = item == current;
-            if (item.gameObject.activeSelf != isCurrent) item.gameObject.SetActive(isCurrent);
+            item.SetActive(isCurrent);
         }
     }
 

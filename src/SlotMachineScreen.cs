@@ -64,7 +64,7 @@ public class SlotMachineScreen : IScreen
         // Selects the most recent unlocked car before the gameplay restart so the restart uses it.
         PlayerProfile.instance.SelectLastUnlockedCar(true);
 
-        if (GamePlay.state == GameState.Menu)
+        if (GamePlay.state == GamePlay.State.Prepare)
         {
             GamePlay.instance.Restart();
         }

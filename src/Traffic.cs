@@ -70,7 +70,7 @@ public class Traffic : MonoBehaviour
 
         // In the penalty state only a car in the player's lane may change lanes, and it decides
         // far enough ahead to finish before the player arrives.
-        if (GamePlay.state == GameStateType.Penalty)
+        if (GamePlay.state == GamePlay.State.Penalty)
         {
             if (laneIndex == GamePlay.playerCar.CurrentLaneIndex)
             {

@@ -1,0 +1,4 @@
+public static class RoadHelper
+{
+    public const int numberOfLanes = Road.LaneCount;
+}

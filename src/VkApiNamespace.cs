@@ -1,0 +1,1 @@
+namespace com.calroRix.VkUnityPlugin.VkApi { }

@@ -1,0 +1,16 @@
+// Stand-in for Unity's Rect math type (UnityEngine): not the engine; enough for the game's scripts to run.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Rect
+    {
+        public float x;
+        public float y;
+        public float width;
+        public float height;
+
+        public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+    }
+}

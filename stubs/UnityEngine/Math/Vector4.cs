@@ -1,0 +1,16 @@
+// Stand-in for Unity's Vector4 math type (UnityEngine): not the engine; enough for the game's scripts to run.
+using System;
+
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Vector4
+    {
+        public float x;
+        public float y;
+        public float z;
+        public float w;
+
+        public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+    }
+}
