@@ -6,10 +6,14 @@ public partial class GameObjectPool
     /// <summary>
     /// Hands out a free instance of the prefab, or a new one under the pool when none is free; a
     /// prefab without an entry gets its free list here. Instances destroyed while free, e.g. along
-    /// with a parent they were attached to, are dropped.
+    /// with a parent they were attached to, are dropped. A null prefab gives null.
     /// </summary>
     private T CreateInternal<T>(T prefab) where T : Component
     {
+        if (prefab == null)
+        {
+            return (T)null;
+        }
         GameObject key = prefab.gameObject;
         List<GameObject> free;
         if (!_inactiveCollection.TryGetValue(key, out free))

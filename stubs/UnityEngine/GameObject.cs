@@ -61,19 +61,31 @@ namespace UnityEngine
         }
 
         // Recomputes activeInHierarchy for this subtree and sends Awake/OnEnable or OnDisable.
+        // As in Unity, the whole subtree's state changes before the first message is sent.
         internal void RefreshActive()
+        {
+            var changed = new List<GameObject>();
+            MarkActive(changed);
+            foreach (var g in changed)
+            {
+                bool now = g.hierarchyActive;
+                foreach (var c in g.components.ToArray())
+                {
+                    if (c.destroyed || c.gameObject != g) continue;
+                    if (now) c.Activate(); else c.Deactivate();
+                    if (g.hierarchyActive != now) break;
+                }
+            }
+        }
+
+        private void MarkActive(List<GameObject> changed)
         {
             var p = tr.parent;
             bool now = selfActive && (p == null || p.gameObject.hierarchyActive) && !destroyed && !isPrefab;
             if (now == hierarchyActive) return;
             hierarchyActive = now;
-            foreach (var c in components.ToArray())
-            {
-                if (c.destroyed || c.gameObject != this) continue;
-                if (now) c.Activate(); else c.Deactivate();
-                if (hierarchyActive != now) return;
-            }
-            foreach (var child in tr.children.ToArray()) child.gameObject.RefreshActive();
+            changed.Add(this);
+            foreach (var child in tr.children) child.gameObject.MarkActive(changed);
         }
 
         internal void Attach(Component c)

@@ -1,0 +1,45 @@
+// Drives the example's scene and loop as a player would, each test in a fresh save folder.
+using System;
+using System.IO;
+using Example;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    public class Play : IDisposable
+    {
+        public readonly string data = Path.Combine(Path.GetTempPath(), "racer-test-" + Guid.NewGuid().ToString("N"));
+        public readonly StringWriter log = new StringWriter();
+        public Game game;
+
+        public Play() { Restart(); }
+
+        /// <summary>Starts the program again on the same save folder.</summary>
+        public Play Restart()
+        {
+            game = new Game(data, 1, log);
+            return this;
+        }
+
+        /// <summary>Runs the commands and returns what the player would see after the last one.</summary>
+        public string Do(params string[] commands)
+        {
+            foreach (var c in commands) game.Do(c);
+            return game.Show();
+        }
+
+        /// <summary>A first launch past the login and the slot machine, on the main screen with a car.</summary>
+        public Play ToMain()
+        {
+            Do("tap laterBtn", "tap AgainButton", "tap NextButton");
+            return this;
+        }
+
+        public void Dispose()
+        {
+            try { Directory.Delete(data, true); } catch (IOException) { }
+        }
+    }
+}
