@@ -19,6 +19,7 @@ namespace Example
             Console.SetOut(log);
             Scene.Build(dataPath, seed);
             PlayerLoop.Run(1f);
+            Scene.MarketPrices();
         }
 
         public string Do(string command)

@@ -51,6 +51,11 @@ public class GamePlay : SingletonMonoBehaviour<GamePlay>
     /// </summary>
     [SerializeField] private float _trafficDensity = 1.0f;
     [SerializeField] private float _laneSwitchProbability = 0.25f;
+    /// <summary>
+    /// Grace given to a new car. Its timer only runs while playing, so it shields the car
+    /// cruising behind the menu (where slalom blocks still spawn) and the first seconds of the run.
+    /// </summary>
+    [SerializeField] private float _startInvulnerability = 3.0f;
 
     private float _startDistance;
     private bool _runEnded;
@@ -91,6 +96,10 @@ public class GamePlay : SingletonMonoBehaviour<GamePlay>
 
         string carName = PlayerProfile.instance.SelectedCar;
         playerCar = string.IsNullOrEmpty(carName) ? null : PlayerCarLibrary.instance.CreateCar(carName);
+        if (playerCar != null)
+        {
+            playerCar.SetInvulnarability(_startInvulnerability);
+        }
 
         // Before the generators, which stream around the camera.
         playerCamera = FindObjectOfType<PlayerCamera>();

@@ -4,8 +4,10 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+    // Stub-only: Unity's frame loop, stepped by the example and the tests.
     public static class PlayerLoop
     {
+        /// <summary>Every frame lasts 0.02 s, with one fixed step at time scale 1.</summary>
         public const float FrameTime = 0.02f;
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
@@ -19,7 +21,7 @@ namespace UnityEngine
         internal static int pass;
         static double fixedAccum;
 
-        /// <summary>Last exception thrown by a script message or coroutine (logged, as Unity does); cleared by Reset.</summary>
+        /// <summary>Stub-only: the last exception logged (scripts' exceptions are logged and the loop goes on, as in Unity); cleared by Reset.</summary>
         public static Exception lastException { get; internal set; }
 
         internal static void Register(MonoBehaviour mb)
@@ -43,12 +45,16 @@ namespace UnityEngine
         /// <summary>Stub-only: a GameObject standing for a prefab asset (see GameObject.CreatePrefab).</summary>
         public static GameObject CreatePrefab(string name) { return GameObject.CreatePrefab(name); }
 
+        /// <summary>Steps ceil(seconds / FrameTime) frames.</summary>
         public static void Run(float seconds)
         {
             int frames = (int)Math.Ceiling(seconds / FrameTime - 1e-4);
             for (int i = 0; i < frames; i++) Step();
         }
 
+        /// <summary>One frame: Start of new scripts, fixed steps (FixedUpdate, physics and its messages,
+        /// WaitForFixedUpdate), Update, coroutines, LateUpdate, rendering callbacks, end of frame,
+        /// deferred destroys; the input edge flags end with it.</summary>
         public static void Step()
         {
             Time.BeginFrame();
@@ -132,6 +138,8 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Drops every object at once (no messages) and clears time, input, cameras, physics,
+        /// coroutines, opened URLs and sign-in; Java class registrations stay.</summary>
         public static void Reset()
         {
             foreach (var go in objects.ToArray())
@@ -151,6 +159,7 @@ namespace UnityEngine
             Camera.Reset();
             AudioSource.Reset();
             Application.Reset();
+            Social.Reset();
             RenderTexture.active = null;
         }
     }

@@ -33,6 +33,7 @@ namespace UnityEngine
         }
 
         static readonly LocalUser user = new LocalUser();
+        internal static void Reset() { user.authenticated = false; }
 
         public static ILocalUser localUser { get { return user; } }
 
