@@ -85,10 +85,13 @@ namespace Example
             PlayerLoop.Run(0.2f);
         }
 
-        /// <summary>The active object of that name: on the current screen first, then anywhere.</summary>
+        /// <summary>The active object of that name (or PARENT/NAME): on the current screen first, then anywhere.</summary>
         public static GameObject FindActive(string name)
         {
-            var all = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.name == name).Select(t => t.gameObject).ToList();
+            string[] path = name.Split('/');
+            var all = UnityEngine.Object.FindObjectsOfType<Transform>()
+                .Where(t => t.name == path[path.Length - 1] && (path.Length == 1 || (t.parent != null && t.parent.name == path[0])))
+                .Select(t => t.gameObject).ToList();
             var screen = CurrentScreen();
             return all.FirstOrDefault(g => screen != null && g.transform.IsChildOf(screen.transform)) ?? all.FirstOrDefault();
         }

@@ -102,7 +102,7 @@ namespace UnityEngine
             var list = new List<FieldInfo>();
             foreach (var f in AllFields(type))
             {
-                if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || f.IsInitOnly || f.IsLiteral) continue;
+                if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly || f.IsLiteral) continue;
                 if (IsEngineType(f.DeclaringType) ||
                     (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializable(f.FieldType, true))
                     list.Add(f);
