@@ -74,12 +74,22 @@ namespace UnityEngine
                 if (customProjection) return customMatrix;
                 float n = Near, f = Far, t = (float)System.Math.Tan(FieldOfView * System.Math.PI / 360.0);
                 var r = new float[16];
+                if (orthographic)
+                {
+                    r[0] = pixelHeight / (orthographicSize * pixelWidth); r[5] = 1f / orthographicSize;
+                    r[10] = -2f / (f - n); r[11] = -(f + n) / (f - n); r[15] = 1f;
+                    return XMath.FromRows(r);
+                }
                 r[0] = pixelHeight / (t * pixelWidth); r[5] = 1f / t;
                 r[10] = -(f + n) / (f - n); r[11] = -2f * f * n / (f - n); r[14] = -1f;
                 return XMath.FromRows(r);
             }
             set { customProjection = true; customMatrix = value; }
         }
+
+        // An NGUI UI camera is orthographic.
+        public bool orthographic;
+        public float orthographicSize = 5f;
 
         public void ResetProjectionMatrix() { customProjection = false; }
 
