@@ -1,6 +1,7 @@
 // Drives the example's scene and loop as a player would, each test in a fresh save folder.
 using System;
 using System.IO;
+using System.Reflection;
 using Example;
 using Xunit;
 
@@ -35,6 +36,26 @@ namespace Tests
         {
             Do("tap laterBtn", "tap AgainButton", "tap NextButton");
             return this;
+        }
+
+        /// <summary>From the main screen, taps to play and returns the player's car.</summary>
+        public PlayerCar Run()
+        {
+            Do("tap TapToPlayButton");
+            return GamePlay.playerCar;
+        }
+
+        /// <summary>Gives the running car enough hit points that traffic can't end the run.</summary>
+        public void Durable()
+        {
+            typeof(PlayerCar).GetField("_hp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GamePlay.playerCar, 1000);
+        }
+
+        /// <summary>Runs until the predicate holds, at most that many seconds; returns whether it did.</summary>
+        public bool WaitFor(Func<bool> done, float seconds)
+        {
+            for (float t = 0; t < seconds && !done(); t += 0.5f) game.Do("wait 0.5");
+            return done();
         }
 
         public void Dispose()
