@@ -45,6 +45,14 @@ namespace Tests
             return GamePlay.playerCar;
         }
 
+        /// <summary>Plays a run to its end and goes on to the result screen.</summary>
+        public string ToResult()
+        {
+            Run();
+            WaitFor(() => ScreenController.instance.currentScreen.name != "GameplayScreen", 120);
+            return ScreenController.instance.currentScreen.name == "BestScreen" ? Do("tap next") : Do("show");
+        }
+
         /// <summary>Gives the running car enough hit points that traffic can't end the run.</summary>
         public void Durable()
         {
