@@ -30,7 +30,7 @@ namespace Tests
                 play.Do("tap OptionsButton");
                 UICamera.Tap(Example.Game.FindActive("soundBtn"));
                 Assert.True(SoundManager.IsSoundEnable);
-                Assert.NotEmpty(Playing(SoundEffect.MenuCheckboxCheck.ToString()).Where(a => !a.mute));
+                Assert.Contains(Playing(SoundEffect.MenuCheckboxCheck.ToString()), a => !a.mute);
             }
         }
 
