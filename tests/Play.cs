@@ -56,7 +56,13 @@ namespace Tests
         /// <summary>Gives the running car enough hit points that traffic can't end the run.</summary>
         public void Durable()
         {
-            typeof(PlayerCar).GetField("_hp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GamePlay.playerCar, 1000);
+            SetHp(1000);
+        }
+
+        /// <summary>Sets the running car's hit points left.</summary>
+        public void SetHp(int hp)
+        {
+            typeof(PlayerCar).GetField("_hp", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GamePlay.playerCar, hp);
         }
 
         /// <summary>Runs until the predicate holds, at most that many seconds; returns whether it did.</summary>

@@ -8,11 +8,6 @@ namespace Tests
 {
     public class RuleTests
     {
-        private static void SetHp(PlayerCar car, int hp)
-        {
-            typeof(PlayerCar).GetField("_hp", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).SetValue(car, hp);
-        }
-
         private static void HitBy(Play play, PlayerCar car)
         {
             Assert.True(play.WaitFor(() => TrafficGenerator.instance.activeTrafficList.Any(t => t.GetComponent<CarController>().enabled), 30));
@@ -28,7 +23,7 @@ namespace Tests
             {
                 var car = play.Run();
                 play.Do("wait 4");
-                SetHp(car, 2);
+                play.SetHp(2);
                 HitBy(play, car);
                 Assert.False(car.IsDead);
                 Assert.True(car.IsInvulnerable);
