@@ -53,11 +53,16 @@ namespace Tests
             using (var play = new Play().ToMain())
             {
                 play.Do("tap CarSelectButton");
-                string locked = Example.Scene.CarNames.First(n => PlayerProfile.instance.IsCarLocked(n) && n != "PoliceCar");
-                int index = PlayerCarLibrary.instance.Cars.FindIndex(c => c.name == locked);
                 int current = PlayerCarLibrary.instance.Cars.FindIndex(c => c.name == PlayerProfile.instance.SelectedCar);
-                string shown = play.Do("drag carListDrag " + (current - index) * 200);
-                Assert.Contains("_buyCarPriceTxt=$1.99", shown);
+                string locked = null;
+                foreach (var name in Example.Scene.CarNames.Where(n => PlayerProfile.instance.IsCarLocked(n)))
+                {
+                    int index = PlayerCarLibrary.instance.Cars.FindIndex(c => c.name == name);
+                    string shown = play.Do("drag carListDrag " + (current - index) * 200);
+                    Assert.Contains("_buyCarPriceTxt=$1.99", shown);
+                    current = index;
+                    locked = name;
+                }
                 play.Do("tap _buyCarButton");
                 Assert.True(PlayerProfile.instance.IsCarLocked(locked));
                 SoomlaStore.ApproveNextPurchaseForTest();

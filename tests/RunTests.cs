@@ -97,12 +97,16 @@ namespace Tests
                 play.Durable();
                 Assert.True(play.WaitFor(() => Object.FindObjectOfType<Opponent>() != null, 70));
                 Assert.True(GamePlay.progress >= 50);
-                var opponent = Object.FindObjectOfType<Opponent>();
                 Assert.True(play.WaitFor(() => Object.FindObjectsOfType<Collectible>().Any(c => c.transform.position.z > car.transform.position.z), 20));
+                // The next one comes up from behind; a swipe into its lane as it passes rams it.
+                Opponent opponent = null;
+                Assert.True(play.WaitFor(() => GamePlay.progress > 150 && (opponent = Object.FindObjectOfType<Opponent>()) != null
+                    && opponent.transform.position.z - car.transform.position.z > -9 && opponent.transform.position.z < car.transform.position.z, 130));
                 int donuts = PlayerProfile.instance.Donuts;
-                opponent.transform.position = car.transform.position + Vector3.forward;
-                PlayerLoop.Step();
-                Assert.Equal(donuts + 5, PlayerProfile.instance.Donuts);
+                int lanes = opponent.GetComponent<CarController>().ClosestLane - car.CurrentLaneIndex;
+                for (int i = 0; i < System.Math.Abs(lanes); i++) play.Do(lanes < 0 ? "swipe left" : "swipe right");
+                Assert.True(play.WaitFor(() => opponent == null, 2));
+                Assert.True(PlayerProfile.instance.Donuts >= donuts + 5);
             }
         }
     }

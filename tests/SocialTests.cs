@@ -49,9 +49,11 @@ namespace Tests
         [Fact]
         public void J25_LeaderboardsShowThePlayersPlaceAndARunsScoreIsSent()
         {
-            using (var play = LoggedIn())
+            using (var play = new Play().ToMain())
             {
-                string global = play.Do("tap LeaderBoardButton", "wait 1");
+                play.Do("tap LeaderBoardButton");
+                Assert.StartsWith("nothing to tap", play.game.Do("tap leaderboardFriendsButton"));
+                string global = play.Do("tap vkLoginButton", "wait 1");
                 Assert.Contains("nameLabel=1. Olga Smirnova | placeLabel=1 | scoreLabel=1,500", global);
                 Assert.Contains("nameLabel=Ivan Petrov | placeLabel=3 | scoreLabel=0", global);
                 play.Do("key escape");

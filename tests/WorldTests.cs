@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -33,7 +35,13 @@ namespace Tests
                 var lamps = GameObjectPool.instance.GetComponentsInChildren<MeshRenderer>().Where(r => r.name.StartsWith("LampPost")).ToList();
                 Assert.Contains(lamps, l => l.transform.position.z > cameraZ);
 
-                Assert.True(car.GetComponentInChildren<CarRenderer>().isActiveAndEnabled);
+                var body = car.GetComponentInChildren<CarRenderer>().transform;
+                Camera.main.Render();
+                var block = typeof(Renderer).GetField("block", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(body.GetComponent<MeshRenderer>());
+                var values = (Dictionary<int, object>)block.GetType().GetField("values", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(block);
+                var expected = Camera.main.worldToCameraMatrix * body.localToWorldMatrix;
+                var matrix = (Matrix4x4)values[Snid.inst.l2v0];
+                Assert.Equal(new[] { expected.m03, expected.m13, expected.m23, expected.m00 }, new[] { matrix.m03, matrix.m13, matrix.m23, matrix.m00 });
                 Assert.Contains(Object.FindObjectsOfType<SelsarioFlare>(), f => f.transform.IsChildOf(car.transform));
             }
         }
