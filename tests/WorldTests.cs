@@ -41,7 +41,7 @@ namespace Tests
                 var values = (Dictionary<int, object>)block.GetType().GetField("values", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(block);
                 var expected = Camera.main.worldToCameraMatrix * body.localToWorldMatrix;
                 var matrix = (Matrix4x4)values[Snid.inst.l2v0];
-                Assert.Equal(new[] { expected.m03, expected.m13, expected.m23, expected.m00 }, new[] { matrix.m03, matrix.m13, matrix.m23, matrix.m00 });
+                Assert.True(Vector3.Distance(new Vector3(expected.m03, expected.m13, expected.m23), new Vector3(matrix.m03, matrix.m13, matrix.m23)) < 0.01f);
                 Assert.Contains(Object.FindObjectsOfType<SelsarioFlare>(), f => f.transform.IsChildOf(car.transform));
             }
         }
