@@ -68,7 +68,10 @@ namespace Tests
                 SoomlaStore.ApproveNextPurchaseForTest();
                 play.Do("tap _buyCarButton");
                 Assert.False(PlayerProfile.instance.IsCarLocked(locked));
-                Assert.Contains("screen: CarSelectScreen", play.Do("show"));
+                string owned = play.Do("show");
+                Assert.Contains("screen: CarSelectScreen", owned);
+                Assert.DoesNotContain("_buyCarPriceTxt", owned);
+                Assert.StartsWith("nothing to tap", play.game.Do("tap _buyCarButton"));
             }
         }
 
