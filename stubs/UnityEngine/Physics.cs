@@ -81,7 +81,7 @@ namespace UnityEngine
             var t = transform;
             var p = t.position;
             t.position = new Vector3(p.x + v.x * dt, p.y + v.y * dt, p.z + v.z * dt);
-            if (len > 0f) t.rotation = XMath.Mul(XMath.AxisAngle(w, len * dt), t.rotation);
+            if (len > 0f) t.rotation = XMath.AxisAngle(w, len * dt) * t.rotation;
         }
     }
 
@@ -249,20 +249,8 @@ namespace UnityEngine
         // To the scripts of the collider's object and of its rigidbody's object, disabled ones too.
         static void Send(Collider c, Rigidbody rb, string message, object arg)
         {
-            SendTo(c.gameObject, message, arg);
-            if (rb != null && rb.gameObject != c.gameObject) SendTo(rb.gameObject, message, arg);
-        }
-
-        static void SendTo(GameObject go, string message, object arg)
-        {
-            if (!go.activeInHierarchy) return;
-            foreach (var comp in go.components.ToArray())
-            {
-                var mb = comp as MonoBehaviour;
-                if (mb == null || mb.destroyed) continue;
-                var h = mb.messages.Find(message);
-                if (h != null) h.Call(mb, arg);
-            }
+            c.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
+            if (rb != null && rb.gameObject != c.gameObject) rb.gameObject.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)

@@ -27,11 +27,11 @@ namespace UnityEngine
 
         public Quaternion rotation
         {
-            get { return parentTr == null ? localRot : XMath.Mul(parentTr.rotation, localRot); }
-            set { localRot = parentTr == null ? value : XMath.Mul(XMath.Inverse(parentTr.rotation), value); }
+            get { return parentTr == null ? localRot : parentTr.rotation * localRot; }
+            set { localRot = parentTr == null ? value : XMath.Inverse(parentTr.rotation) * value; }
         }
 
-        internal Vector3 lossyScale { get { return parentTr == null ? localScl : XMath.Mul(parentTr.lossyScale, localScl); } }
+        internal Vector3 lossyScale { get { return parentTr == null ? localScl : Vector3.Scale(parentTr.lossyScale, localScl); } }
         public Vector3 eulerAngles { get { return XMath.ToEuler(rotation); } set { rotation = Quaternion.Euler(value); } }
         public Vector3 forward { get { return XMath.Rotate(rotation, new Vector3(0, 0, 1)); } }
         public Vector3 right { get { return XMath.Rotate(rotation, new Vector3(1, 0, 0)); } }
@@ -42,13 +42,13 @@ namespace UnityEngine
             get
             {
                 var m = XMath.TRS(localPos, localRot, localScl);
-                return parentTr == null ? m : XMath.Mul(parentTr.localToWorldMatrix, m);
+                return parentTr == null ? m : parentTr.localToWorldMatrix * m;
             }
         }
 
         internal Vector3 TransformPoint(Vector3 p)
         {
-            var v = XMath.Rotate(localRot, XMath.Mul(localScl, p));
+            var v = XMath.Rotate(localRot, Vector3.Scale(localScl, p));
             v = new Vector3(v.x + localPos.x, v.y + localPos.y, v.z + localPos.z);
             return parentTr == null ? v : parentTr.TransformPoint(v);
         }
@@ -60,7 +60,7 @@ namespace UnityEngine
             return XMath.Div(v, localScl);
         }
 
-        public void Rotate(Vector3 eulers) { localRot = XMath.Mul(localRot, Quaternion.Euler(eulers)); }
+        public void Rotate(Vector3 eulers) { localRot = localRot * Quaternion.Euler(eulers); }
 
         public void LookAt(Vector3 worldPosition)
         {

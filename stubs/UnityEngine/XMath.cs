@@ -3,15 +3,6 @@ namespace UnityEngine
 {
     internal static class XMath
     {
-        public static Quaternion Mul(Quaternion a, Quaternion b)
-        {
-            return new Quaternion(
-                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
-                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
-                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
-                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
-        }
-
         public static Quaternion Inverse(Quaternion q)
         {
             float n = q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w;
@@ -30,7 +21,6 @@ namespace UnityEngine
                 (xz - wy) * v.x + (yz + wx) * v.y + (1f - (xx + yy)) * v.z);
         }
 
-        public static Vector3 Mul(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
         public static Vector3 Div(Vector3 a, Vector3 b) { return new Vector3(Safe(a.x, b.x), Safe(a.y, b.y), Safe(a.z, b.z)); }
         static float Safe(float a, float b) { return b == 0f ? 0f : a / b; }
 
@@ -52,15 +42,6 @@ namespace UnityEngine
             m.m02 = c2.x; m.m12 = c2.y; m.m22 = c2.z;
             m.m03 = p.x; m.m13 = p.y; m.m23 = p.z; m.m33 = 1f;
             return m;
-        }
-
-        public static Matrix4x4 Mul(Matrix4x4 a, Matrix4x4 b)
-        {
-            float[] x = Rows(a), y = Rows(b), r = new float[16];
-            for (int i = 0; i < 4; i++)
-                for (int j = 0; j < 4; j++)
-                    r[i * 4 + j] = x[i * 4] * y[j] + x[i * 4 + 1] * y[4 + j] + x[i * 4 + 2] * y[8 + j] + x[i * 4 + 3] * y[12 + j];
-            return FromRows(r);
         }
 
         public static float[] Rows(Matrix4x4 m)

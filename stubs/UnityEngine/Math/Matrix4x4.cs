@@ -21,21 +21,11 @@ namespace UnityEngine
 
         public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
         {
-            float[] x = a.Cells(), y = b.Cells(), r = new float[16];
+            float[] x = XMath.Rows(a), y = XMath.Rows(b), r = new float[16];
             for (int i = 0; i < 4; i++)
                 for (int j = 0; j < 4; j++)
                     r[i * 4 + j] = x[i * 4] * y[j] + x[i * 4 + 1] * y[4 + j] + x[i * 4 + 2] * y[8 + j] + x[i * 4 + 3] * y[12 + j];
-            return new Matrix4x4
-            {
-                m00 = r[0], m01 = r[1], m02 = r[2], m03 = r[3], m10 = r[4], m11 = r[5], m12 = r[6], m13 = r[7],
-                m20 = r[8], m21 = r[9], m22 = r[10], m23 = r[11], m30 = r[12], m31 = r[13], m32 = r[14], m33 = r[15]
-            };
-        }
-
-        // Row by row.
-        float[] Cells()
-        {
-            return new[] { m00, m01, m02, m03, m10, m11, m12, m13, m20, m21, m22, m23, m30, m31, m32, m33 };
+            return XMath.FromRows(r);
         }
     }
 }
