@@ -38,6 +38,13 @@ namespace Tests
             return this;
         }
 
+        /// <summary>The same first launch, logged in to VK from the login screen.</summary>
+        public Play LoggedIn()
+        {
+            Do("tap loginBtn", "tap AgainButton", "tap NextButton");
+            return this;
+        }
+
         /// <summary>From the main screen, taps to play and returns the player's car.</summary>
         public PlayerCar Run()
         {

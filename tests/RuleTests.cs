@@ -124,9 +124,9 @@ namespace Tests
         [Fact]
         public void LockedCarsCantBeSelectedAndUnlocksReachVkAsTheLevel()
         {
-            using (var play = new Play())
+            using (var play = new Play().LoggedIn())
             {
-                play.Do("tap loginBtn", "tap AgainButton", "tap NextButton", "wait 1");
+                play.Do("wait 1");
                 var profile = PlayerProfile.instance;
                 Assert.Equal(1, VkStandIn.GetEventValue(1001, VkStandIn.LevelActivity));
                 string locked = profile.LockedCars.First();

@@ -8,13 +8,6 @@ namespace Tests
 {
     public class SocialTests
     {
-        private static Play LoggedIn()
-        {
-            var play = new Play();
-            play.Do("tap loginBtn", "tap AgainButton", "tap NextButton");
-            return play;
-        }
-
         /// <summary>Runs a loader's coroutine on the scene's coroutine host until it ends.</summary>
         private static void RunLoader(Play play, IEnumerator loader)
         {
@@ -69,7 +62,7 @@ namespace Tests
         [Fact]
         public void J26_JoiningAGroupAsksFirstThenOpensItsPage()
         {
-            using (var play = LoggedIn())
+            using (var play = new Play().LoggedIn())
             {
                 play.Do("tap LeaderBoardButton", "wait 1", "tap vkJoinOurVkGroupButon");
                 Assert.False(VkStandIn.IsMember(92311102));
@@ -83,7 +76,7 @@ namespace Tests
         [Fact]
         public void J27_InvitingAFriendGoesThroughTheNativePluginAndBack()
         {
-            using (var play = LoggedIn())
+            using (var play = new Play().LoggedIn())
             {
                 string list = play.Do("tap OptionsButton", "tap vkInviteFriendsButton", "wait 1");
                 Assert.Contains("nameLabel=Anna Volkova", list);
@@ -148,7 +141,7 @@ namespace Tests
         [Fact]
         public void J31_LoadersThatNoScreenCallsWorkAgainstTheStandIn()
         {
-            using (var play = LoggedIn())
+            using (var play = new Play().LoggedIn())
             {
                 var level = new VkSendLevelLoader();
                 RunLoader(play, level.Send("1001", 3));

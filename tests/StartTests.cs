@@ -21,9 +21,9 @@ namespace Tests
         [Fact]
         public void J1_LaterLaunchWithACarSkipsTheSlotMachine()
         {
-            using (var play = new Play())
+            using (var play = new Play().LoggedIn())
             {
-                play.Do("tap loginBtn", "tap AgainButton", "tap NextButton", "quit");
+                play.Do("quit");
                 Assert.Contains("screen: AccountLogIn", play.Restart().Do("show"));
                 string shown = play.Do("tap laterBtn");
                 Assert.Contains("screen: MainScreen", shown);
