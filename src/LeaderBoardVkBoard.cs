@@ -80,7 +80,7 @@ public class LeaderBoardVkBoard : MonoBehaviour
             Debug.LogError("vk user not loaded!");
             yield break;
         }
-        if (appLeaderboardLoader.UserWithLevelList == null || appLeaderboardLoader.UserWithLevelList.Count == 0)
+        if (appLeaderboardLoader.UserWithLevelList == null)
         {
             Debug.LogError("vk leaderboard not loaded!");
             yield break;
