@@ -380,7 +380,7 @@ public class LeaderBoardScreen : IScreen
                     {
                     }
 
-                    StartCoroutine(LoadAllUserInfo());
+                    StartCoroutine("LoadAllUserInfo");
                 });
                 yield break;
             }
@@ -398,7 +398,7 @@ public class LeaderBoardScreen : IScreen
                     {
                     }
 
-                    StartCoroutine(LoadAllUserInfo());
+                    StartCoroutine("LoadAllUserInfo");
                 });
                 yield break;
             }
@@ -455,7 +455,7 @@ public class LeaderBoardScreen : IScreen
                 {
                 }
 
-                StartCoroutine(LoadAllUserInfo());
+                StartCoroutine("LoadAllUserInfo");
                 leaderboardContainer.SetActive(true);
                 leaderBoardScreenInput.inputAccept = true;
                 googlePlayButton.gameObject.SetActive(true);

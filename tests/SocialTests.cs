@@ -57,6 +57,18 @@ namespace Tests
                 int place = score > 1500 ? 1 : score > 800 ? 2 : 3;
                 Assert.Contains("nameLabel=Ivan Petrov | placeLabel=" + place + " | scoreLabel=" + score.ToString("N0"), friends);
             }
+            // A board without scores still shows the player's row; a second login event replaces the running load.
+            using (var play = new Play().ToMain())
+            {
+                VkStandIn.Reset();
+                VkStandIn.AddUser(1001, "Ivan", "Petrov");
+                VkStandIn.SetPlayer(1001);
+                play.Do("tap LeaderBoardButton");
+                VkApi.VkApiInstance.Login();
+                VkApi.VkApiInstance.Login();
+                Assert.Contains("nameLabel=Ivan Petrov | placeLabel=1 | scoreLabel=0", play.Do("wait 1"));
+                Assert.Single(System.Text.RegularExpressions.Regex.Matches(play.log.ToString(), "Vk app leaderboard"));
+            }
         }
 
         [Fact]
