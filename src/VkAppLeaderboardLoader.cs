@@ -91,8 +91,12 @@ public class VkAppLeaderboardLoader
 
             for(int i = 0; i < profilesList.Count; i++)
             {
-                UserWithLevelList[i].LastName = profilesList[i].last_name;
-                UserWithLevelList[i].FirstName = profilesList[i].first_name;
+                var userWithLevel = UserWithLevelList.Find(user => user.Id == profilesList[i].id);
+                if (userWithLevel != null)
+                {
+                    userWithLevel.LastName = profilesList[i].last_name;
+                    userWithLevel.FirstName = profilesList[i].first_name;
+                }
             }
 
         }
