@@ -54,10 +54,9 @@ public class VkFriendRequestItem : MonoBehaviour
         {
             _addButton.gameObject.SetActive(false);
         }
-        // Stopping by name affects only coroutines started by name, so it does not stop the one
-        // started just below.
+        // Started by name, so the stop by name cancels the previous user's avatar download.
         StopCoroutine("LoadAvatarAsync");
-        StartCoroutine(LoadAvatarAsync());
+        StartCoroutine("LoadAvatarAsync");
     }
 
     private void SetInvitedState(bool invited)
@@ -86,24 +85,28 @@ public class VkFriendRequestItem : MonoBehaviour
 
     private IEnumerator AddPlayerAsync()
     {
+        // The item may be recycled for another friend during the wait, so the invited one is kept.
+        VKUser vkUser = _vkUser;
         VkSendRequestLoader loader = new VkSendRequestLoader();
         // The random value is passed through as a request argument.
-        yield return loader.Send(VkRequestType.Invite, _vkUser.id.ToString(), "Попробуй побить мой рекорд!", UnityEngine.Random.RandomRange(0, 10000).ToString(), "some_key", true);
+        yield return loader.Send(VkRequestType.Invite, vkUser.id.ToString(), "Попробуй побить мой рекорд!", UnityEngine.Random.RandomRange(0, 10000).ToString(), "some_key", true);
         
         if (string.IsNullOrEmpty(loader.Error))
         {
             if (loader.Success)
             {
-                InvitedPlayer.Add(_vkUser.id);
-                SetInvitedState(true);
+                InvitedPlayer.Add(vkUser.id);
+                if (_vkUser.id == vkUser.id)
+                    SetInvitedState(true);
             }
         }
 
         // The analytics event reports failures too, not only successful invites.
         bool success = string.IsNullOrEmpty(loader.Error) && loader.Success;
 
-        VkFriendsListComponent.TryedInvitedPlayers.Add(_vkUser.id);
-        _addButton.gameObject.SetActive(false);
+        VkFriendsListComponent.TryedInvitedPlayers.Add(vkUser.id);
+        if (_vkUser.id == vkUser.id)
+            _addButton.gameObject.SetActive(false);
         FacebookHelper.AppEvent(FacebookHelper.Event.InviteFriend, null, new System.Collections.Generic.Dictionary<FacebookHelper.EventParameter, object>()
         {
             {FacebookHelper.EventParameter.SocialName, "VK"},
