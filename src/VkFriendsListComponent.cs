@@ -123,7 +123,7 @@ public class VkFriendsListComponent : MonoBehaviour
 			// The next page is requested when the item comes within 150 of the loaded end.
 			if (friendIndex >= _offset - 150)
 			{
-				StartCoroutine(LoadMoreFriends());
+				StartCoroutine("LoadMoreFriends");
 			}
 
 		    VKUser user = null;
