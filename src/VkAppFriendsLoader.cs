@@ -25,6 +25,7 @@ public class VkAppFriendsLoader {
     public IEnumerator Load(VkRequestType vkRequestType, int count, int offset)
     {
         bool isLoad = true;
+        Error = null;
         string url = string.Empty;
         switch (vkRequestType)
         {
