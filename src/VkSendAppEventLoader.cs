@@ -16,7 +16,7 @@ public class VkSendAppEventLoader
 
     public IEnumerator Send(string userId, int eventId)
     {
-        if (eventId < 2)
+        if (eventId <= 2)
         {
             Error = "Event id must be biggest then 2!";
             yield break;
