@@ -52,7 +52,7 @@ public class OptionsScreen : IScreen
     /// </summary>
     private string _loadedVkUserId;
     /// <summary>
-    /// Kept so a new profile load can stop the one still running.
+    /// Kept so a new profile load or a logout can stop the one still running.
     /// </summary>
     private Coroutine _loadProfileRoutine;
 
@@ -132,6 +132,11 @@ public class OptionsScreen : IScreen
         {
             vkLoginButton.gameObject.SetActive(true);
             vkAvatarTexture.gameObject.SetActive(false);
+            if (_loadProfileRoutine != null)
+            {
+                StopCoroutine(_loadProfileRoutine);
+                _loadProfileRoutine = null;
+            }
             _loadedVkUserId = null;
         }
     }
