@@ -35,11 +35,9 @@ public class VKWrapper : IVKWrapper {
         Debug.Log("vk plugin -> init java class");
 
         using (var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        using (var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender"))
         {
-
-            AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-            var jcVkSender= new AndroidJavaClass("vk.vkplugin.Sender");
 
             // Starts the native flow for INIT; the arguments are version first, then app id.
             jcVkSender.CallStatic("StartActivityForCallBack", gameObjID, "INIT", currentActivity, vkVersion+"<,>"+appID );
@@ -77,11 +75,9 @@ public class VKWrapper : IVKWrapper {
         try
         {
             using (var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender"))
             {
-
-                AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-                var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender");
 
                 jcVkSender.CallStatic("StartActivityForCallBack", _gameObjId, "LOGIN", currentActivity, String.Empty);
                 
@@ -118,11 +114,9 @@ public class VKWrapper : IVKWrapper {
         try
         {
             using (var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender"))
             {
-
-                AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-                var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender");
 
                 // The one synchronous query in this class: the value comes straight back from Java
                 // rather than through a callback.
@@ -162,11 +156,9 @@ public class VKWrapper : IVKWrapper {
         try
         {
             using (var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender"))
             {
-
-                AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-                var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender");
 
                 // Example: content "Hi", groupID 5, imageID 7, url "x" gives "Hi<,>5<,>7<,>x".
                 jcVkSender.CallStatic("StartActivityForCallBack", _gameObjId, "POST", currentActivity, content + "<,>" +
@@ -203,11 +195,9 @@ public class VKWrapper : IVKWrapper {
         try
         {
             using (var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender"))
             {
-
-                AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-                var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender");
 
                 // The group id is passed as its decimal string with no separator.
                 jcVkSender.CallStatic("StartActivityForCallBack", _gameObjId, "JOIN_GROUP", currentActivity, groupID.ToString());
@@ -241,10 +231,9 @@ public class VKWrapper : IVKWrapper {
         try
         {
             using (var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender"))
             {
-                AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-                var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender");
 
                 // Same contract as joining: the id goes as a plain decimal string and the outcome
                 // comes back by callback.
@@ -281,11 +270,9 @@ public class VKWrapper : IVKWrapper {
         try
         {
             using (var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender"))
             {
-
-                AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-                var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender");
 
                 // Ids are sent in list order, duplicates included.
                 jcVkSender.CallStatic("StartActivityForCallBack", _gameObjId, "GET_GROUPS_BY_ID", currentActivity, String.Join("<,>", groupIds.Select(s => s.ToString()).ToArray()));
@@ -318,10 +305,9 @@ public class VKWrapper : IVKWrapper {
         try
         {
             using (var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender"))
             {
-                AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-                var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender");
 
                 // Logout takes no arguments, so an empty string is sent.
                 jcVkSender.CallStatic("StartActivityForCallBack", _gameObjId, "LOGOUT", currentActivity, String.Empty);
@@ -356,10 +342,9 @@ public class VKWrapper : IVKWrapper {
         try
         {
             using (var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender"))
             {
-                AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-                var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender");
                 jcVkSender.CallStatic("StartActivityForCallBack", _gameObjId, "GET_APP_FRIENDS", currentActivity,
                     count + "<,>" + offset);
                 
@@ -390,10 +375,9 @@ public class VKWrapper : IVKWrapper {
         try
         {
             using (var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender"))
             {
-                AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-                var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender");
                 // The action name here must match the native Sender letter for letter, so it keeps
                 // the spelling the Sender uses.
                 jcVkSender.CallStatic("StartActivityForCallBack", _gameObjId, "GET_APP_AVIALABLE_FRIENDS", currentActivity,
@@ -427,10 +411,9 @@ public class VKWrapper : IVKWrapper {
         try
         {
             using (var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender"))
             {
-                AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-                var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender");
 
                 jcVkSender.CallStatic("StartActivityForCallBack", _gameObjId, "GET_USER", currentActivity, String.Empty);
                 
@@ -467,10 +450,9 @@ public class VKWrapper : IVKWrapper {
         try
         {
             using (var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender"))
             {
-                AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-                var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender");
 
                 jcVkSender.CallStatic("StartActivityForCallBack", _gameObjId, "INVITE_FRIENDS", currentActivity,
                     userId + "<,>" + inviteText + "<,>" + requestName + "<,>" + inviteKey);
@@ -507,10 +489,9 @@ public class VKWrapper : IVKWrapper {
         try
         {
             using (var jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            using (AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+            using (var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender"))
             {
-                AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
-
-                var jcVkSender = new AndroidJavaClass("vk.vkplugin.Sender");
 
                 jcVkSender.CallStatic("StartActivityForCallBack", _gameObjId, "REQUEST_TO_FRIENDS", currentActivity,
                     userId + "<,>" + requestText + "<,>" + requestName + "<,>" + requestKey);
