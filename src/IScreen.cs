@@ -49,11 +49,17 @@ public class IScreen : MonoBehaviour {
 	public ScreenInput input {
 		// Adds the component on first access when the object does not have one, so this is never
 		// null.
-		get { return GetComponent< ScreenInput >() ?? gameObject.AddComponent< ScreenInput >(); }
+		get {
+			ScreenInput screenInput = GetComponent< ScreenInput >();
+			return screenInput ? screenInput : gameObject.AddComponent< ScreenInput >();
+		}
 	}
 
 	public SoundByEvent sound {
-		get { return GetComponent< SoundByEvent >() ?? gameObject.AddComponent< SoundByEvent >(); }
+		get {
+			SoundByEvent soundByEvent = GetComponent< SoundByEvent >();
+			return soundByEvent ? soundByEvent : gameObject.AddComponent< SoundByEvent >();
+		}
 	}
 
 	/// <summary>
@@ -70,7 +76,11 @@ public class IScreen : MonoBehaviour {
 	private void SetDepth( int depth ) {
 		// Uses the panel on this object first, then a child, then a parent; with none, depth is
 		// left unchanged.
-		UIPanel panel = GetComponent< UIPanel >() ?? GetComponentInChildren< UIPanel >() ?? GetComponentInParent< UIPanel >();
+		UIPanel panel = GetComponent< UIPanel >();
+		if ( !panel )
+			panel = GetComponentInChildren< UIPanel >();
+		if ( !panel )
+			panel = GetComponentInParent< UIPanel >();
 		if ( panel ) {
 			panel.depth = depth;
 		}
