@@ -130,12 +130,16 @@ public class ScreenController : SingletonMonoBehaviour<ScreenController>
     }
 
     /// <summary>
-    /// Throws KeyNotFoundException if the current screen was only ever reached with updateBackLink
-    /// false.
+    /// Does nothing where the back link is null, as on the initial screen. Throws
+    /// KeyNotFoundException if the current screen was only ever reached with updateBackLink false.
     /// </summary>
     public void PopScreen()
     {
-        instance.SelectScreenByLink(_backLinks[_currentScreenPrefab], false);
+        IScreen backScreenPrefab = _backLinks[_currentScreenPrefab];
+        if (backScreenPrefab)
+        {
+            instance.SelectScreenByLink(backScreenPrefab, false);
+        }
     }
 
     protected override void OnEnable()

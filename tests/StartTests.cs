@@ -43,6 +43,8 @@ namespace Tests
                 Assert.Contains("screen: CarSelectScreen", play.Do("tap CarSelectButton"));
                 Assert.Contains("screen: MainScreen", play.Do("key escape"));
                 Assert.Contains("nothing to tap", play.game.Do("tap _button"));
+                ScreenController.instance.PopScreen();
+                Assert.True(Example.Game.FindActive("MainScreen(Clone)"));
             }
         }
 
