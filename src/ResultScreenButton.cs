@@ -13,6 +13,7 @@ public abstract class ResultScreenButton : MonoBehaviour
         EarnVideo,
         FreeGiftEnable,
         WinPrize,
+        QuestReward,
         RateUs,
         WinPrizeDonutCount,
         QuestRewardTimer,

@@ -101,7 +101,7 @@ public class ResultScreenButtonContainer : MonoBehaviour
     /// <summary>
     /// Returns the first enabled type at or after startPriority. If none is enabled, startPriority
     /// itself is activated and returned. Example: start at WinPrize (3) with only
-    /// WinPrizeDonutCount (5) enabled returns 5.
+    /// WinPrizeDonutCount (6) enabled returns 6.
     /// </summary>
     public ResultScreenButton.ButtonType ActiveHighestPriorityButton(ResultScreenButton.ButtonType startPriority)
     {

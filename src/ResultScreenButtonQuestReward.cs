@@ -5,7 +5,7 @@ public class ResultScreenButtonQuestReward : ResultScreenButton
 {
     public override ButtonType type
     {
-        get { return ButtonType.QuestRewardTimer; }
+        get { return ButtonType.QuestReward; }
     }
 
     public override bool isEnable

@@ -66,6 +66,8 @@ namespace Tests
                 Assert.Contains("_descriptionTxt=Drive 1 km 1/1", result);
                 PlayerRewardVideo.instance.OnStartTimer();
                 PlayerFreeGift.instance.OnStartTimer();
+                play.Do("wait 0.5");
+                Assert.NotNull(Example.Game.FindActive("QuestReward"));
                 PlayerRateUs.instance.isRated = true;
                 foreach (var car in Example.Scene.CarNames) PlayerProfile.instance.UnlockCar(car, false);
                 PlayerProfile.instance.ChangeDonuts(500, true);
