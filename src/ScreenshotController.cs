@@ -68,6 +68,7 @@ public class ScreenshotController : SingletonMonoBehaviour<ScreenshotController>
 			var rt = RenderTexture.active;
 			RenderTexture.active = _canvas;
 			_texture2D.ReadPixels(new Rect(0, 0, _canvas.width, _canvas.height), 0, 0);
+			_texture2D.Apply();
 			RenderTexture.active = rt;
 			for (int i=0; i<_uiTextures.Count; i++) {
 				if (_uiTextures[i] != null) {
