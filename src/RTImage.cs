@@ -21,6 +21,7 @@ public static class RTImage
         Texture2D image = GetScreenshot(width, height);
 
         RenderTexture.active = null;
+        Object.DestroyImmediate(rt);
 
         return image;
     }
