@@ -159,8 +159,9 @@ public class CarSelectScreen : IScreen {
 
 		// The scroll sound and price refresh run only when the centred car changes, not every
 		// frame.
-		if( buyCarIndex != _lastCarIndex && SoundManager.instance ) {
-			SingletonMonoBehaviour< SoundManager >.instance.PlaySfx2D( SoundEffect.MenuCarScroll, false );
+		if( buyCarIndex != _lastCarIndex ) {
+			if( SoundManager.instance )
+				SingletonMonoBehaviour< SoundManager >.instance.PlaySfx2D( SoundEffect.MenuCarScroll, false );
 			_buyCarPriceTxt.text = CarStore.GetCarPrice( carPrefabs[ buyCarIndex ] );
 		}
 		_lastCarIndex = buyCarIndex;
