@@ -66,6 +66,9 @@ public class WidgetDonut : Widget {
 			tweener.to = Donuts;
 			tweener.duration = d;
 			tweener.PlayForward();
+			if (!string.IsNullOrEmpty(_animatorState)) {
+				_animator.SetBool(_animatorState, false);
+			}
 			// The bool "up" or "down" stays set until the tween finishes.
 			_animatorState = _cachedDonuts < Donuts ? "up" : "down";
 			_animator.SetBool(_animatorState, true);
