@@ -74,6 +74,8 @@ public class ResultScreenButtonContainer : MonoBehaviour
         {
             if (item.type == type)
             {
+                if (_currentButton != null)
+                    _currentButton.OnChangeType -= OnChangeButtonType;
                 _currentButton = item;
                 _currentButton.OnChangeType += OnChangeButtonType;
                 button.GetComponent<Collider>().enabled = _currentButton.isClickable;
