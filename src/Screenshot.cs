@@ -40,6 +40,8 @@ public static class Screenshot {
 		if (callback != null) {
 			callback.Invoke(texture);
 			callback = null;
+		} else {
+			Object.Destroy(texture);
 		}
 	}
 }
