@@ -69,7 +69,7 @@ public class WidgetDonut : Widget {
 			if (!string.IsNullOrEmpty(_animatorState)) {
 				_animator.SetBool(_animatorState, false);
 			}
-			// The bool "up" or "down" stays set until the tween finishes.
+			// The bool "up" or "down" stays set until the tween finishes or the next change.
 			_animatorState = _cachedDonuts < Donuts ? "up" : "down";
 			_animator.SetBool(_animatorState, true);
 			_cachedDonuts = Donuts;
