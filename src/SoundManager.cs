@@ -20,6 +20,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, ISerialization
 
     private AudioSource flasherAudioSource;
     private float bgmPlaybackTime;
+    private AudioClip bgmPlaybackClip;
     #endregion
 
     #region Sfx
@@ -134,9 +135,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, ISerialization
 
             // Draws from one fewer slot and steps past the previous index, so no clip plays twice
             // in a row. With 3 clips and lastSound 1, a draw of 0 stays 0 and a draw of 1 becomes
-            // 2.
-            int newSound = UnityEngine.Random.Range(0, sounds.Count - 1);
-            lastSound = newSound >= lastSound ? ++newSound : newSound;
+            // 2. The first draw, with no previous index, is from every slot.
+            int newSound = UnityEngine.Random.Range(0, lastSound < 0 ? sounds.Count : sounds.Count - 1);
+            lastSound = lastSound >= 0 && newSound >= lastSound ? ++newSound : newSound;
             return sounds[lastSound];
         }
     }
@@ -225,7 +226,13 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, ISerialization
         Reset();
         foreach (AudioSource source in inactiveSourcesList)
         {
-            DestroyImmediate(source);
+            DestroyImmediate(source.gameObject);
+        }
+        inactiveSourcesList.Clear();
+        // OnEnable makes new music sources, so these go as well.
+        foreach (AudioSource source in bgmAudioSource)
+        {
+            DestroyImmediate(source.gameObject);
         }
         base.OnDisable();
     }
@@ -255,6 +262,7 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, ISerialization
         {
             // Remembers where the cruise music was so it can resume there after the pursuit.
             bgmPlaybackTime = bgmAudioSource[0].time;
+            bgmPlaybackClip = bgmAudioSource[0].clip;
             flasherAudioSource = PlaySfx2D(SoundEffect.PlayerCarFlasher, true);
             needNewClip = true;
         }
@@ -276,9 +284,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, ISerialization
             // runs.
             UpdateBgmAudioClipPool();
             StartBgmCrossFade(bgmCrossFadeTime);
-            if (flasherAudioSource == null)
+            if (flasherAudioSource == null && bgmAudioSource[1].clip == bgmPlaybackClip)
             {
-                // restore playback time when done chasing
+                // restore playback time when done chasing, if the same cruise clip was drawn
                 bgmAudioSource[1].time = bgmPlaybackTime;
             }
         }
@@ -359,8 +367,11 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, ISerialization
         var source = inactiveSourcesList.First();
         inactiveSourcesList.RemoveAt(0);
         activeSourcesList.Add(source);
-        // Clears the previous effect name so StopSfx can't match a reused source.
+        // Clears the previous effect name so StopSfx can't match a reused source, and the previous
+        // effect's volume and pitch.
         source.name = "AudioSource";
+        source.volume = 1.0f;
+        source.pitch = 1.0f;
         source.clip = clip;
         if (parent != null)
         {
@@ -403,6 +414,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, ISerialization
         activeSourcesList.Remove(source);
         inactiveSourcesList.Add(source);
         source.gameObject.SetActive(false);
+        // Back under the manager, as in Reset, so the object PlaySfx attached it to can't take it
+        // along when destroyed.
+        source.transform.parent = this.transform;
     }
 
 
@@ -458,7 +472,9 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, ISerialization
             var dir = (bgmAudioSource[0].volume > resultMusicVolume) ? -1.0f : 1.0f;
             // Moves one full volume unit per cross-fade time, e.g. from 0 to 1 in 0.3 seconds.
             var partialVolume = (dir * Time.deltaTime) / bgmCrossFadeTime;
-            bgmAudioSource[0].volume += partialVolume;
+            // Stops at the target instead of stepping past it.
+            var volume = bgmAudioSource[0].volume + partialVolume;
+            bgmAudioSource[0].volume = dir > 0 ? Mathf.Min(volume, resultMusicVolume) : Mathf.Max(volume, resultMusicVolume);
         }
 
         if (bgmAudioSource[0].clip && bgmAudioSource[1].clip == null)

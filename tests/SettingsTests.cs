@@ -31,6 +31,23 @@ namespace Tests
                 UICamera.Tap(Example.Game.FindActive("soundBtn"));
                 Assert.True(SoundManager.IsSoundEnable);
                 Assert.Contains(Playing(SoundEffect.MenuCheckboxCheck.ToString()), a => !a.mute);
+
+                // Pooled sources leave the object they played on, and carry no old volume.
+                var sm = SoundManager.instance;
+                var holder = new GameObject("holder");
+                holder.transform.position = new Vector3(0, 0, 100);
+                sm.sounds[SoundEffect.MenuCarScroll].volume = 0.5f;
+                play.Do("wait 1");
+                for (int i = 0; i < 64; i++) sm.PlaySfx(SoundEffect.MenuCarScroll, holder);
+                play.Do("wait 1");
+                Assert.Equal(new Vector3(5, 0, 0), sm.PlaySfx(SoundEffect.MenuCarScroll, new Vector3(5, 0, 0)).transform.position);
+                Object.Destroy(holder);
+                play.Do("wait 0.1");
+                var raw = sm.PlaySfx2D(AudioClip.Create("raw", 4410, 1, 44100, false));
+                Assert.True(raw && raw.volume == 1f);
+                sm.enabled = false;
+                sm.enabled = true;
+                Assert.True(sm.PlaySfx2D(SoundEffect.MenuCarScroll));
             }
         }
 
