@@ -34,10 +34,11 @@ public class LaneAllocator
 
     public void Init(List<int> lanes)
     {
-        _readOffset = 0;
+        // With no lanes there is nothing to hand out, so Allocate returns -1 at once.
+        _readOffset = lanes.Count > 0 ? 0 : _container.Length;
         _uniqueList.Clear();
         _uniqueList.AddRange(lanes);
-        for (int i = 0; i < _container.Length; i++)
+        for (int i = _readOffset; i < _container.Length; i++)
         {
             int idx = UnityEngine.Random.Range(0, _uniqueList.Count);
             _container[i] = _uniqueList[idx];
@@ -57,7 +58,8 @@ public class LaneAllocator
         {
             return _container[_readOffset++];
         }
-        // Returns -1 once maxCount lanes have been handed out, until Init runs again.
+        // Returns -1 once maxCount lanes have been handed out, or at once after an Init with no
+        // lanes, until Init runs again.
         return -1;
     }
 }

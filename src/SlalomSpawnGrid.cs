@@ -32,10 +32,10 @@ public class SlalomSpawnGrid : ITrafficSpawnGrid
         carplace += _stepSizeInCarPlaces;
 
         // The first car is always placed, even when count is 0, and the loop counts down from
-        // there.
+        // there while cars are still owed.
         count--;
 
-        while(carplace < _carPlaceCount)
+        while(carplace < _carPlaceCount && count > 0)
         {
             _lanesCache.Clear();
 

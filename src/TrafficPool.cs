@@ -95,10 +95,12 @@ public class TrafficPool
             return;
         }
 
-        // Calling Destroy on an object that is already inactive would add it to the inactive list
-        // a second time.
-        _activeList.Remove(traffic);
-        _inactiveLists[(int)traffic.collisionType].Add(traffic);
+        // Only an active object goes back to the inactive list, so a second Destroy, or one after
+        // DeactivateAll, can't list it twice.
+        if (_activeList.Remove(traffic))
+        {
+            _inactiveLists[(int)traffic.collisionType].Add(traffic);
+        }
         traffic.gameObject.SetActive(false);
     }
 

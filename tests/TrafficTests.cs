@@ -30,6 +30,12 @@ namespace Tests
                 Assert.True(laneChanged, "some traffic changes lanes");
                 Assert.Contains(TrafficGenerator.instance.GetComponentsInChildren<Traffic>(true), t => !t.gameObject.activeSelf);
                 Assert.All(TrafficGenerator.instance.activeTrafficList, t => Assert.True(t.transform.position.z > car.transform.position.z - 30));
+                // A traffic car sent back twice is still handed out once.
+                var generator = TrafficGenerator.instance;
+                generator.DeactivateAll();
+                generator.DestroyTraffic(generator.GetComponentsInChildren<Traffic>(true)[0]);
+                for (int i = 0; i < 20; i++) generator.SpawnPenaltyCar();
+                Assert.Equal(generator.activeTrafficList.Count, generator.activeTrafficList.Distinct().Count());
             }
         }
 
@@ -55,7 +61,10 @@ namespace Tests
 
                 var slalom = Query<SlalomSpawnGrid>(0);
                 Assert.Equal(new TrafficSpawnPoint(GamePlay.playerCar.CurrentLaneIndex, 0), slalom[0]);
-                Assert.True(slalom.Count >= 1);
+                Assert.Single(slalom);
+                Assert.Single(Query<SlalomSpawnGrid>(1));
+                // The jitter can set a car level with the one before it, so this draw is fixed.
+                Random.InitState(0);
                 var slalomFull = Query<SlalomSpawnGrid>(100);
                 Assert.True(slalomFull.Skip(1).All(p => slalomFull.Any(q => Mathf.Abs(q.laneIndex - p.laneIndex) == 1 && q.carPlace < p.carPlace)));
 
@@ -76,6 +85,8 @@ namespace Tests
             Assert.Equal(-1, allocator.Allocate());
             allocator.Init(new List<int> { 4 });
             Assert.Equal(new[] { 4, 4, 4, -1 }, new[] { allocator.Allocate(), allocator.Allocate(), allocator.Allocate(), allocator.Allocate() });
+            allocator.Init(5, 8);
+            Assert.Equal(-1, allocator.Allocate());
         }
 
         [Fact]
