@@ -47,7 +47,8 @@ public class DonutMover : MonoBehaviour {
 	
 	/// <summary>
 	/// speed is in world units per second. Dividing by the chord length turns it into curve
-	/// fraction per second. If from equals to, the rate is infinite and t clamps to 1 in one step.
+	/// fraction per second. If from equals to, the rate is infinite: t clamps to 1 in one step, and
+	/// that step's turn to 1 degree.
 	/// </summary>
 	private IEnumerator _MoveTo ( System.Action<DonutMover> onFinish ) {
 		float speed = this.speed / (to - from).magnitude;
@@ -56,7 +57,7 @@ public class DonutMover : MonoBehaviour {
 			t = Mathf.Clamp01(t+speed*Time.deltaTime);
 			transform.position = MathUtils.CalculateBezierPoint(t,from,p1,p2,to);
 			Vector3 rotation = transform.eulerAngles;
-			rotation += new Vector3(0,0,speed*Time.deltaTime);
+			rotation += new Vector3(0,0,Mathf.Clamp01(speed*Time.deltaTime));
 			transform.eulerAngles = rotation;
 			yield return new WaitForFixedUpdate();
 		}

@@ -85,6 +85,10 @@ namespace Tests
                 Assert.True(play.WaitFor(() => DonutGenerator.instance.working, 60));
                 Assert.True(play.WaitFor(() => PlayerProfile.instance.Donuts > 0, 30));
                 Assert.NotNull(Object.FindObjectOfType<DonutAnimation>());
+                var mover = new GameObject("mover").AddComponent<DonutMover>();
+                mover.MoveTo(mover.transform.position, null);
+                play.Do("wait 0.1");
+                Assert.True(float.IsFinite(mover.transform.rotation.w));
             }
         }
 
