@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 /// <summary>
 /// Keeps values read from Soomla.KeyValueStorage in memory and writes changes back one key per
@@ -285,9 +286,9 @@ public class CachedKeyValueStorage : SingletonMonoBehaviour<CachedKeyValueStorag
     {
         if (_floats.ContainsKey(key)) return _floats[key];
         string storedVal = Soomla.KeyValueStorage.GetValue(key);
-        // float.Parse and ToString use the current culture, so with a comma decimal separator
-        // "1,5" is written and read back as 1.5.
-        float val = string.IsNullOrEmpty(storedVal) ? defaultValue : float.Parse(storedVal);
+        // Written and read in the invariant culture, so "1.5" reads back as 1.5 whatever the
+        // device language.
+        float val = string.IsNullOrEmpty(storedVal) ? defaultValue : float.Parse(storedVal, CultureInfo.InvariantCulture);
         _floats.Add(key, val);
         return val;
     }
@@ -296,7 +297,7 @@ public class CachedKeyValueStorage : SingletonMonoBehaviour<CachedKeyValueStorag
     {
         if (!_floats.ContainsKey(key) || _floats[key] != val)
         {
-            _PushString(key, val.ToString());
+            _PushString(key, val.ToString(CultureInfo.InvariantCulture));
             _floats[key] = val;
         }
     }
