@@ -27,6 +27,11 @@ public class LampPostGenerator : SingletonMonoBehaviour<LampPostGenerator>
 
     public void Reset()
     {
+        // The posts go back to the pool before they are forgotten.
+        foreach (var entry in _entries)
+        {
+            GameObjectPool.Destroy(entry.inst);
+        }
         _entries.Clear();
         _nextSpawnPosition = 0;
         Process();
