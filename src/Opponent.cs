@@ -180,7 +180,8 @@ public class Opponent : MonoBehaviour
 
         _timeToNextCollectible -= Time.deltaTime;
 
-        if (_timeToNextCollectible < 0)
+        // No more drops once the car leaves.
+        if (_timeToNextCollectible < 0 && GamePlay.progress <= progressToLeave)
         {
             float x = Road.instance.GetLaneOffset(_carController.ClosestLane);
             Collectible collectible = GameObjectPool.Create(collectiblePrefab);
