@@ -41,6 +41,11 @@ public class LandscapeRenderer : SingletonMonoBehaviour<LandscapeRenderer>
         {
             DestroyImmediate(_material);
         }
+        // The mesh is made at run time and never saved, in either mode.
+        if (_mesh != null)
+        {
+            DestroyImmediate(_mesh);
+        }
     }
 
     private void Start()
