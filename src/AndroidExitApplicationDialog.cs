@@ -16,7 +16,7 @@ public class AndroidExitApplicationDialog : MonoBehaviour
 
 	private void Start()
 	{
-		screenController = SingletonMonoBehaviour<ScreenController>.instance;
+		screenController = ScreenController.instance;
 	}
 
 	public void Show()

@@ -66,13 +66,13 @@ public class LandscapeRenderer : SingletonMonoBehaviour<LandscapeRenderer>
         }
 
         Vector3 camera = Camera.main.transform.position;
-        float tileHeight = SingletonMonoBehaviour<RoadRenderer>.instance.tileHeight;
+        float tileHeight = RoadRenderer.instance.tileHeight;
 
         transform.position = new Vector3(0, 0, Mathf.Floor(camera.z / tileHeight) * tileHeight);
 
-        if (SingletonMonoBehaviour<ShadowReceiver>.instance != null)
+        if (ShadowReceiver.instance != null)
         {
-            SingletonMonoBehaviour<ShadowReceiver>.instance.RenderShadowReceiver(_mesh, transform.localToWorldMatrix);
+            ShadowReceiver.instance.RenderShadowReceiver(_mesh, transform.localToWorldMatrix);
         }
     }
 
@@ -87,7 +87,7 @@ public class LandscapeRenderer : SingletonMonoBehaviour<LandscapeRenderer>
         _mesh.name = "landscape";
         _mesh.hideFlags = HideFlags.DontSave;
 
-        RoadRenderer.TesselationInfo info = SingletonMonoBehaviour<RoadRenderer>.instance.GetTesselationInfo();
+        RoadRenderer.TesselationInfo info = RoadRenderer.instance.GetTesselationInfo();
         int numVerts = 12 * (info.subDivCount + 1);
         int numTriangles = 3 * 2 * 6 * info.subDivCount;
 

@@ -105,7 +105,7 @@ public class LeaderBoardScreen : IScreen
     private void OnButtonVkFriendsRequestClick()
     {
         if (VkApi.VkApiInstance.IsUserLoggedIn)
-            SingletonMonoBehaviour<ScreenController>.instance.SelectScreen<VkFriendsRequestScreen>(true);
+            ScreenController.instance.SelectScreen<VkFriendsRequestScreen>(true);
         else
             VkApi.VkApiInstance.Login();
     }
@@ -256,7 +256,7 @@ public class LeaderBoardScreen : IScreen
     {
         loadingPopup.Hide();
         SetVkButtonsVisible(true);
-        SingletonMonoBehaviour<ScreenController>.instance.ShowBackButon();
+        ScreenController.instance.ShowBackButon();
         SetState(LeaderBordScreenState.ShowLeaderBoards);
     }
 
@@ -430,7 +430,7 @@ public class LeaderBoardScreen : IScreen
                 SetVkButtonsVisible(false);
                 leaderBoardScreenInput.inputAccept = false;
                 googlePlayButton.gameObject.SetActive(false);
-                SingletonMonoBehaviour<ScreenController>.instance.HideBackButton();
+                ScreenController.instance.HideBackButton();
                 SetConfirmJoinDialogVisibility(idGroupVkGames, true);
                 // Stored for OnButtonConfirmJoinClick. The value must match one of the two group
                 // ids for the dialog animators to react.
@@ -442,7 +442,7 @@ public class LeaderBoardScreen : IScreen
                 SetVkButtonsVisible(false);
                 leaderBoardScreenInput.inputAccept = false;
                 googlePlayButton.gameObject.SetActive(false);
-                SingletonMonoBehaviour<ScreenController>.instance.HideBackButton();
+                ScreenController.instance.HideBackButton();
                 SetConfirmJoinDialogVisibility(idOurVkGames, true);
                 _groupIdToConfirmJoin = idOurVkGames;
                 break;
@@ -460,7 +460,7 @@ public class LeaderBoardScreen : IScreen
                 leaderBoardScreenInput.inputAccept = true;
                 googlePlayButton.gameObject.SetActive(true);
                 leaderBoardAnimator.SetTrigger(AnimatorLeaderBoardOnTriggerKey);
-                SingletonMonoBehaviour<ScreenController>.instance.ShowBackButon();
+                ScreenController.instance.ShowBackButon();
                 SetConfirmJoinDialogVisibility(idGroupVkGames, false);
                 SetConfirmJoinDialogVisibility(idOurVkGames, false);
                 break;
@@ -469,7 +469,7 @@ public class LeaderBoardScreen : IScreen
                 leaderBoardScreenInput.inputAccept = true;
                 googlePlayButton.gameObject.SetActive(true);
                 leaderBoardAnimator.SetTrigger(AnimatorLeaderBoardOffTriggerKey);
-                SingletonMonoBehaviour<ScreenController>.instance.ShowBackButon();
+                ScreenController.instance.ShowBackButon();
                 SetConfirmJoinDialogVisibility(idGroupVkGames, false);
                 SetConfirmJoinDialogVisibility(idOurVkGames, false);
                 SetVkButtonsVisible(true);

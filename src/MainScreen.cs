@@ -19,6 +19,6 @@ public class MainScreen : IScreen
 
     private void OnTapToPlayButtonClick()
     {
-        SingletonMonoBehaviour<GamePlay>.instance.NotifyUserTapToPlay();
+        GamePlay.instance.NotifyUserTapToPlay();
     }
 }

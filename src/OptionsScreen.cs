@@ -71,7 +71,7 @@ public class OptionsScreen : IScreen
 
     private void OnInviteFriendsButtonClick()
     {
-        SingletonMonoBehaviour<ScreenController>.instance.SelectScreen<VkFriendsRequestScreen>(true);
+        ScreenController.instance.SelectScreen<VkFriendsRequestScreen>(true);
     }
 
     void SubscrbleVkEvents()

@@ -148,28 +148,28 @@ public class PlayerCar : MonoBehaviour
 
     void UpdateInput()
     {
-        PlayerInputEvent e = SingletonMonoBehaviour<PlayerInput>.instance.currentEvent;
+        PlayerInputEvent e = PlayerInput.instance.currentEvent;
 
         // A new press restarts the timer and replaces the other vertical state.
         if (e == PlayerInputEvent.SpeedUp)
         {
             _timeForVerticalStateReset = boostTime;
             _stateVertical = StateVertical.Boost;
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySfx2D(SoundEffect.PlayerCarAccelerate);
+            SoundManager.instance.PlaySfx2D(SoundEffect.PlayerCarAccelerate);
         }
 
         if (e == PlayerInputEvent.SlowDown)
         {
             _timeForVerticalStateReset = brakesTime;
             _stateVertical = StateVertical.Brakes;
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySfx2D(SoundEffect.PlayerCarBrakes);
+            SoundManager.instance.PlaySfx2D(SoundEffect.PlayerCarBrakes);
             
             // Counts brakes each pressed before the previous timeout ran out. Reaching
             // brakesPenaltyOnCount spawns a penalty car and resets; while invulnerable the count
             // keeps rising, so a brake just after the grace period, within the timeout, triggers
             // it.
             _sequentialBrakesCount++;
-            if (_sequentialBrakesCount >= SingletonMonoBehaviour<GamePlay>.instance.brakesPenaltyOnCount
+            if (_sequentialBrakesCount >= GamePlay.instance.brakesPenaltyOnCount
                 && !IsInvulnerable)
             {
                 _sequentialBrakesCount = 0;
@@ -178,7 +178,7 @@ public class PlayerCar : MonoBehaviour
             }
             else
             {
-                _brakesPenaltyTimeout = SingletonMonoBehaviour<GamePlay>.instance.brakesPenaltyTimeout;
+                _brakesPenaltyTimeout = GamePlay.instance.brakesPenaltyTimeout;
             }
         }
 
@@ -190,7 +190,7 @@ public class PlayerCar : MonoBehaviour
                 && (_carController.ClosestLane - _carController.DesiredLane) < 2)
             {
                 _carController.DesiredLane--;
-                SingletonMonoBehaviour<GamePlay>.instance.NotifyMoveSides();
+                GamePlay.instance.NotifyMoveSides();
                 SoundManager.instance.PlaySfx2D(SoundEffect.PlayerCarTurn);
             }
         }
@@ -201,7 +201,7 @@ public class PlayerCar : MonoBehaviour
                 && (_carController.ClosestLane - _carController.DesiredLane) > -2)
             {
                 _carController.DesiredLane++;
-                SingletonMonoBehaviour<GamePlay>.instance.NotifyMoveSides();
+                GamePlay.instance.NotifyMoveSides();
                 SoundManager.instance.PlaySfx2D(SoundEffect.PlayerCarTurn);
             }
         }
@@ -364,7 +364,7 @@ public class PlayerCar : MonoBehaviour
                     // Infinite drag keeps the stopped car from moving again.
                     cachedRigidbody.drag = Mathf.Infinity;
                     cachedRigidbody.angularDrag = Mathf.Infinity;
-                    SingletonMonoBehaviour<GamePlay>.instance.NotifyCarStopped();
+                    GamePlay.instance.NotifyCarStopped();
                 }
                 break;
 
@@ -391,7 +391,7 @@ public class PlayerCar : MonoBehaviour
         // handling.
         if (opponentCar != null)
         {
-            SingletonMonoBehaviour<PlayerProfile>.instance.ChangeDonuts(opponentCar.Reward, true);
+            PlayerProfile.instance.ChangeDonuts(opponentCar.Reward, true);
         }
         if (trafficCar != null)
         {
@@ -409,7 +409,7 @@ public class PlayerCar : MonoBehaviour
             if (GamePlay.state == GamePlay.State.PlayingGame && IsDead)
             {
                 _carController.enabled = false;
-                SingletonMonoBehaviour<GamePlay>.instance.NotifyTrafficAccident();
+                GamePlay.instance.NotifyTrafficAccident();
                 // Re-read so the constraints follow the state NotifyTrafficAccident sets, before
                 // spin and lift are applied.
                 UpdateRigidbodyConstraints();
@@ -446,11 +446,11 @@ public class PlayerCar : MonoBehaviour
                 // Raised above Unity's default of 7 so the spin is not clipped.
                 playerRigidbody.maxAngularVelocity = 20f;
 
-                SingletonMonoBehaviour<SoundManager>.instance.PlaySfx2D(SoundEffect.PlayerCarCrash);
+                SoundManager.instance.PlaySfx2D(SoundEffect.PlayerCarCrash);
             }
             else
             {
-                SingletonMonoBehaviour<SoundManager>.instance.PlaySfx2D(SoundEffect.PlayerCarHit);
+                SoundManager.instance.PlaySfx2D(SoundEffect.PlayerCarHit);
             }
             trafficCar.GetComponent<CarController>().enabled = false;
 
@@ -476,8 +476,8 @@ public class PlayerCar : MonoBehaviour
             // Destroy is deferred to the end of the frame; the opponent's OnDisable then switches
             // the siren off.
             Destroy(opponentCar.gameObject);
-            SingletonMonoBehaviour<SoundManager>.instance.PlaySfx2D(SoundEffect.GamePersuitComplete);
-            SingletonMonoBehaviour<GamePlay>.instance.NotifyHitEnemy();
+            SoundManager.instance.PlaySfx2D(SoundEffect.GamePersuitComplete);
+            GamePlay.instance.NotifyHitEnemy();
         }
 
         // Hitting the road bottom only makes a sound during the crash effect.
@@ -485,7 +485,7 @@ public class PlayerCar : MonoBehaviour
         {
             if (GamePlay.state == GamePlay.State.PlayingTrafficAccidentEffect)
             {
-                SingletonMonoBehaviour<SoundManager>.instance.PlaySfx2D(SoundEffect.PlayerCarHitAsphalt);
+                SoundManager.instance.PlaySfx2D(SoundEffect.PlayerCarHitAsphalt);
             }
         }
     }
@@ -498,7 +498,7 @@ public class PlayerCar : MonoBehaviour
             // Only donuts pay; every collectible is told it was picked up.
             if (col.type == CollectibleType.Donuts)
             {
-                SingletonMonoBehaviour<PlayerProfile>.instance.ChangeDonuts(col.amount, true);
+                PlayerProfile.instance.ChangeDonuts(col.amount, true);
             }
 
             col.NotifyCollect();
@@ -516,7 +516,7 @@ public class PlayerCar : MonoBehaviour
             return;
         }
 
-        SingletonMonoBehaviour<GamePlay>.instance.NotifyPlayerDamage();
+        GamePlay.instance.NotifyPlayerDamage();
 
         if (IsInvulnerable ||IsDead)
         {

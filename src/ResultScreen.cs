@@ -75,7 +75,7 @@ public class ResultScreen : IScreen
             sound.PlaySound(SoundEffect.MenuClickShare);
         }
         scoreTxt.text = score.ToString();
-        topScoreTxt.text = SingletonMonoBehaviour<PlayerProfile>.instance.TopScore.ToString();
+        topScoreTxt.text = PlayerProfile.instance.TopScore.ToString();
         // Runs Update at once so the labels and button are right in the first shown frame.
         Update();
     }
@@ -133,13 +133,13 @@ public class ResultScreen : IScreen
 
         // The timer shows while the gift is not yet available. A missing singleton counts as
         // hidden.
-        bool isFreeGiftActive = SingletonMonoBehaviour<PlayerFreeGift>.instance && !SingletonMonoBehaviour<PlayerFreeGift>.instance.isEnableGift;
+        bool isFreeGiftActive = PlayerFreeGift.instance && !PlayerFreeGift.instance.isEnableGift;
         freeGiftTimerGroup.SetActive(isFreeGiftActive);
         if (isFreeGiftActive)
         {
             freeGiftTimerGroup.transform.localPosition = localLabelPositions[itemIndex];
             itemIndex++;
-            freeGiftTimerGroup.GetComponentInChildren<FormatLabel>().text = SingletonMonoBehaviour<PlayerFreeGift>.instance.ToStringTimer();
+            freeGiftTimerGroup.GetComponentInChildren<FormatLabel>().text = PlayerFreeGift.instance.ToStringTimer();
         }
 
         bool isCollectDotunsActive = PlayerPrize.donutsNeededForPrize > 0;
@@ -151,13 +151,13 @@ public class ResultScreen : IScreen
             collectDotunsGroup.GetComponentInChildren<FormatLabel>().text = PlayerPrize.donutsNeededForPrize.ToString();
         }
 
-        bool isEarnDotunsActive = SingletonMonoBehaviour<PlayerRewardVideo>.instance && !SingletonMonoBehaviour<PlayerRewardVideo>.instance.isEnableGift;
+        bool isEarnDotunsActive = PlayerRewardVideo.instance && !PlayerRewardVideo.instance.isEnableGift;
         earnDotunsGroup.SetActive(isEarnDotunsActive);
         if (isEarnDotunsActive)
         {
             earnDotunsGroup.transform.localPosition = localLabelPositions[itemIndex];
             itemIndex++;
-            earnDotunsGroup.GetComponentInChildren<FormatLabel>().text = SingletonMonoBehaviour<PlayerRewardVideo>.instance.ToStringTimer();
+            earnDotunsGroup.GetComponentInChildren<FormatLabel>().text = PlayerRewardVideo.instance.ToStringTimer();
         }
 
         labelsAnimator.SetInteger("labelsNum", itemIndex);

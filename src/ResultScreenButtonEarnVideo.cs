@@ -5,7 +5,7 @@ public class ResultScreenButtonEarnVideo : ResultScreenButton
     public override bool isEnable
     {
         // Assumes the PlayerRewardVideo singleton exists.
-        get { return SingletonMonoBehaviour<PlayerRewardVideo>.instance.isEnableGift; }
+        get { return PlayerRewardVideo.instance.isEnableGift; }
     }
 
     public override ButtonType type
@@ -27,7 +27,7 @@ public class ResultScreenButtonEarnVideo : ResultScreenButton
     {
         if (result)
         {
-            SingletonMonoBehaviour<PlayerRewardVideo>.instance.Collect();
+            PlayerRewardVideo.instance.Collect();
 
             NotifyChangeType(ButtonType.EarnVideoTimer);
         }

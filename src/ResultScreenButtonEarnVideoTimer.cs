@@ -11,7 +11,7 @@ public class ResultScreenButtonEarnVideoTimer : ResultScreenButton
 
     public override bool isEnable
     {
-        get { return !SingletonMonoBehaviour<PlayerRewardVideo>.instance.isEnableGift; }
+        get { return !PlayerRewardVideo.instance.isEnableGift; }
     }
 
     public override bool isClickable
@@ -34,6 +34,6 @@ public class ResultScreenButtonEarnVideoTimer : ResultScreenButton
             NotifyChangeType(ButtonType.EarnVideo);
             return;
         }
-        timerTxt.text = string.Format("in {0}", SingletonMonoBehaviour<PlayerRewardVideo>.instance.ToStringTimer());
+        timerTxt.text = string.Format("in {0}", PlayerRewardVideo.instance.ToStringTimer());
     }
 }

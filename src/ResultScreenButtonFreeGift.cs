@@ -10,7 +10,7 @@ public class ResultScreenButtonFreeGift : ResultScreenButton
 
     public override bool isEnable
     {
-        get { return SingletonMonoBehaviour<PlayerFreeGift>.instance.isEnableGift; }
+        get { return PlayerFreeGift.instance.isEnableGift; }
     }
 
     public override void NotificationOnClick()
@@ -19,7 +19,7 @@ public class ResultScreenButtonFreeGift : ResultScreenButton
 
         // The gift screen takes its model from this static field, so it is set before the screen
         // is selected.
-        FreeGiftScreen.giftModel = SingletonMonoBehaviour<PlayerFreeGift>.instance;
-        SingletonMonoBehaviour<ScreenController>.instance.SelectScreen<FreeGiftScreen>(true);
+        FreeGiftScreen.giftModel = PlayerFreeGift.instance;
+        ScreenController.instance.SelectScreen<FreeGiftScreen>(true);
     }
 }

@@ -10,13 +10,13 @@ public class ResultScreenButtonQuestReward : ResultScreenButton
 
     public override bool isEnable
     {
-        get { return SingletonMonoBehaviour<PlayerQuestController>.instance.isEnableGift; }
+        get { return PlayerQuestController.instance.isEnableGift; }
     }
 
     public override void NotificationOnClick()
     {
         // Set before selecting the screen, as with the free gift.
-        FreeGiftScreen.giftModel = SingletonMonoBehaviour<PlayerQuestController>.instance;
-        SingletonMonoBehaviour<ScreenController>.instance.SelectScreen<FreeGiftScreen>(true);
+        FreeGiftScreen.giftModel = PlayerQuestController.instance;
+        ScreenController.instance.SelectScreen<FreeGiftScreen>(true);
     }
 }

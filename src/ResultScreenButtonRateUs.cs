@@ -4,7 +4,7 @@ public class ResultScreenButtonRateUs : ResultScreenButton
 {
     public override bool isEnable
     {
-        get { return SingletonMonoBehaviour<PlayerRateUs>.instance.isEnable; }
+        get { return PlayerRateUs.instance.isEnable; }
     }
 
     public override ButtonType type
@@ -25,6 +25,6 @@ public class ResultScreenButtonRateUs : ResultScreenButton
         string appUri = Application.bundleIdentifier;
         Application.OpenURL(string.Format("market://details?id={0}", appUri));
         // Marked rated as soon as the store opens, whether or not the user rates.
-        SingletonMonoBehaviour<PlayerRateUs>.instance.isRated = true;
+        PlayerRateUs.instance.isRated = true;
     }
 }

@@ -6,7 +6,7 @@ public class ResultScreenButtonWinPrize : ResultScreenButton
     public override bool isEnable
     {
         // Needs enough donuts and at least one locked car.
-        get { return PlayerPrize.isEnoughDonuts && SingletonMonoBehaviour<PlayerProfile>.instance.ExistLockedCar; }
+        get { return PlayerPrize.isEnoughDonuts && PlayerProfile.instance.ExistLockedCar; }
     }
 
     public override ButtonType type
@@ -17,6 +17,6 @@ public class ResultScreenButtonWinPrize : ResultScreenButton
     public override void NotificationOnClick()
     {
         FacebookHelper.AppEvent(FacebookHelper.Event.PressWinPrize);
-        SingletonMonoBehaviour<ScreenController>.instance.SelectScreen<SlotMachineScreen>(true);
+        ScreenController.instance.SelectScreen<SlotMachineScreen>(true);
     }
 }

@@ -10,7 +10,7 @@ public class ResultScreenFreeGiftTimer : ResultScreenButton
 
     public override bool isEnable
     {
-        get { return !SingletonMonoBehaviour<PlayerFreeGift>.instance.isEnableGift; }
+        get { return !PlayerFreeGift.instance.isEnableGift; }
     }
 
     public override ButtonType type
@@ -34,6 +34,6 @@ public class ResultScreenFreeGiftTimer : ResultScreenButton
             return;
         }
 
-        timerTxt.text = string.Format("in {0}", SingletonMonoBehaviour<PlayerFreeGift>.instance.ToStringTimer());
+        timerTxt.text = string.Format("in {0}", PlayerFreeGift.instance.ToStringTimer());
     }
 }

@@ -25,7 +25,7 @@ public class ScreenButton : MonoBehaviour
     {
         if( type == ScreenType.MainAndRestart)
         {
-            SingletonMonoBehaviour<GamePlay>.instance.Restart();
+            GamePlay.instance.Restart();
             SelectScreen(ScreenType.Main);
         }
         else
@@ -39,6 +39,6 @@ public class ScreenButton : MonoBehaviour
     /// </summary>
     public static void SelectScreen(ScreenType type, bool updateBackLink = true)
     {
-        SingletonMonoBehaviour<ScreenController>.instance.SelectScreen(ScreenTypeConverter.GetScreenName(type),updateBackLink);
+        ScreenController.instance.SelectScreen(ScreenTypeConverter.GetScreenName(type),updateBackLink);
     }
 }

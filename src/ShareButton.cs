@@ -42,7 +42,7 @@ public class ShareButton : MonoBehaviour
         }
 
         // Shares the last texture held by ScreenshotController, not a new capture.
-        ShareController.ShareScreenshot(SingletonMonoBehaviour<ScreenshotController>.instance.texture, picturePrefab, subject, body);
+        ShareController.ShareScreenshot(ScreenshotController.instance.texture, picturePrefab, subject, body);
 
         // Raised after the share call, whatever its outcome.
         if (OnShareClick != null)

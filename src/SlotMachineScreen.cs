@@ -74,7 +74,7 @@ public class SlotMachineScreen : IScreen
 
     private void BackScreen()
     {
-        SingletonMonoBehaviour<ScreenController>.instance.PopScreen();
+        ScreenController.instance.PopScreen();
     }
 
     private void OnAgainButtonClick()

@@ -55,11 +55,11 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, ISerialization
         {
             _isSoundEnable = value;
             // Both lists are muted so sources taken later keep the setting.
-            foreach (AudioSource a in SingletonMonoBehaviour<SoundManager>.instance.inactiveSourcesList)
+            foreach (AudioSource a in SoundManager.instance.inactiveSourcesList)
             {
                 a.mute = !value;
             }
-            foreach (AudioSource a in SingletonMonoBehaviour<SoundManager>.instance.activeSourcesList)
+            foreach (AudioSource a in SoundManager.instance.activeSourcesList)
             {   
                 a.mute = !value;
             }

@@ -42,7 +42,7 @@ public class Traffic : MonoBehaviour
         // Outside one spawn block length ahead or behind, this car never blocks a lane, however
         // its lanes compare.
         var z = Mathf.Abs(position.z - transform.position.z);
-        if (z > SingletonMonoBehaviour<TrafficGenerator>.instance.SpawnBlockLength)
+        if (z > TrafficGenerator.instance.SpawnBlockLength)
         {
             return false;
         }
@@ -142,7 +142,7 @@ public class Traffic : MonoBehaviour
                         bool isFree = laneClose != 0;
                         bool isFreeR = laneClose != 4;
                         Vector3 p2 = transform.position;
-                        var list = SingletonMonoBehaviour<TrafficGenerator>.instance.activeTrafficList;
+                        var list = TrafficGenerator.instance.activeTrafficList;
                         foreach (var otherTraffic in list)
                         {
                             if (otherTraffic == this)

@@ -136,7 +136,7 @@ public class TrafficGenerator : SingletonMonoBehaviour<TrafficGenerator>
             {
                 // Each car sits at the centre of its car place: place 2 with a block length of 5
                 // lands 12.5 beyond the block start.
-                Vector3 pos = new Vector3(SingletonMonoBehaviour<Road>.instance.GetLaneOffset(spawnPoint.laneIndex), 0.0f, _nextSpawnDistance + (spawnPoint.carPlace + 0.5f) * spawnBlockLength);
+                Vector3 pos = new Vector3(Road.instance.GetLaneOffset(spawnPoint.laneIndex), 0.0f, _nextSpawnDistance + (spawnPoint.carPlace + 0.5f) * spawnBlockLength);
                 Traffic i = _trafficPool.Create(Traffic.CollisionType.Punish, pos);
                 // Create returns null when the pool for that type is empty, and that car is then
                 // skipped.

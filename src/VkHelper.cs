@@ -55,7 +55,7 @@ public class VkHelper {
         }
         // Returns true only when the login screen was actually selected, so callers can tell a
         // shown screen from an already logged-in user.
-        SingletonMonoBehaviour<ScreenController>.instance.SelectScreen<AccountLogInScreen>(false);
+        ScreenController.instance.SelectScreen<AccountLogInScreen>(false);
         return true;
     }
 
