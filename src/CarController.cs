@@ -117,7 +117,7 @@ public class CarController : MonoBehaviour
         }
         // Lane index comes from x; the +2 makes lane 0 sit two lane widths left of x = 0, so x = 0
         // is lane 2.
-        _currLane = transform.position.x * _invLaneWidth + 2;
+        _currLane = transform.position.x * _invLaneWidth + Road.LaneInCenter;
         // While a maneuver time-out runs the car holds its x and only drives forward.
         float deltaX = _timeOut > 0 ? 0 : (DesiredLane - _currLane) * Road.instance.LaneWidth;
         // A gap under Epsilon counts as arrived, so the car does not jitter around the lane

@@ -41,7 +41,7 @@ public class DonutGenerator : SingletonMonoBehaviour<DonutGenerator>
     private int GetLaneRoadIdx()
     {
         // Upper bound is exclusive: lanes 0 to 4.
-        return Random.Range(0, 5);
+        return Random.Range(0, Road.LaneCount);
     }
 
     void Restart()

@@ -15,7 +15,7 @@ public class LaneAllocator
         _container = new int[maxCount];
         _readOffset = 0;
     }
-    static List<int> _lanesCache = new List<int>(5);
+    static List<int> _lanesCache = new List<int>(GlobalConst.TrafficGeneratorPoolSize);
 
     public void Init(int fromLane, int toLane)
     {

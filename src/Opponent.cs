@@ -80,7 +80,7 @@ public class Opponent : MonoBehaviour
     private void Start()
     {
         _carController = GetComponent<CarController>();
-        _carController.Init(2, laneSwitchTime);
+        _carController.Init(Road.LaneInCenter, laneSwitchTime);
         _speed = minSpeed;
         // Seconds to the next drop: with 5 and 2 it is anywhere from 3 to 7.
         _timeToNextCollectible = collectibleSpawnTime + Random.Range(-collectibleSpawnTimeVariance, collectibleSpawnTimeVariance);

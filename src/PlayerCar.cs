@@ -61,7 +61,7 @@ public class PlayerCar : MonoBehaviour
     /// Boost speed in km/h; Opponent uses it as its speed cap while behind the player.
     /// </summary>
     public float MaxSpeed { get { return speedInKmHBoost;} }
-    public float SpeedInKmH{ get {return _speed*3.6f;} } //m/s -> km/h
+    public float SpeedInKmH{ get {return _speed*Speed.MsToKmH;} } //m/s -> km/h
     public float FirstDropProbability{ get { return firstDropProbability; } }
     public int CarClass{ get { return carClass; } }
     public string Title{ get { return title; } }
@@ -129,7 +129,7 @@ public class PlayerCar : MonoBehaviour
         _speed = speedInKmH * KmHToMps;
         _carController = GetComponent<CarController>();
         // Lane 2 is also where PlayerCarLibrary.CreateCar places the car.
-        _carController.Init(2, timeToLaneSwitch);
+        _carController.Init(Road.LaneInCenter, timeToLaneSwitch);
         _jitterOnBreaks = 0f;
         _carRenderer = GetComponentInChildren<CarRenderer>();
 

@@ -78,7 +78,7 @@ public class PlayerCarLibrary : SingletonMonoBehaviour<PlayerCarLibrary>
             {
                 PlayerCar instance = Instantiate(go) as PlayerCar;
 
-                instance.transform.position = new Vector3(Road.instance.GetLaneOffset(2), 0f, 0f);
+                instance.transform.position = new Vector3(Road.instance.GetLaneOffset(Road.LaneInCenter), 0f, 0f);
                 instance.transform.rotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
 
                 return instance;

@@ -58,7 +58,7 @@ public class Road : SingletonMonoBehaviour<Road>
     public float GetLaneOffset(int laneIndex)
     {
         laneIndex = ClampLaneIndex(laneIndex);
-        return (laneIndex - 2) * laneWidth;
+        return (laneIndex - LaneInCenter) * laneWidth;
     }
 
 

@@ -172,12 +172,12 @@ public class ScreenController : SingletonMonoBehaviour<ScreenController>
         // Runs after the widgets are extracted, because selection toggles them.
         SelectScreenByLink(_initialScreenPrefab);
 
-        // With no car selected, donuts are topped up to at least 500, e.g. 120 becomes 500 while
-        // 800 stays 800, before the slot machine opens.
+        // With no car selected, donuts are topped up to at least the prize price (500), e.g. 120
+        // becomes 500 while 800 stays 800, before the slot machine opens.
         if (PlayerProfile.instance.SelectedCar == null)
         {
             int donuts = PlayerProfile.instance.Donuts;
-            PlayerProfile.instance.ChangeDonuts(Mathf.Max(0, 500 - donuts), true);
+            PlayerProfile.instance.ChangeDonuts(Mathf.Max(0, PlayerPrize.PrizePrice - donuts), true);
             SelectScreen<SlotMachineScreen>();
 
         }

@@ -77,7 +77,7 @@ public class Traffic : MonoBehaviour
                 var interval = _settings.timeBeforeManeuverMax + _settings.timeForManeuverMax;
                 // 0.2777778 converts km/h to m/s (1000/3600); for example 100 km/h gives about
                 // 27.8 m/s.
-                var speed = (GamePlay.playerCar.SpeedInKmH * 0.2777778f);
+                var speed = GamePlay.playerCar.SpeedInKmH * Speed.KmHToMs;
                 // With default settings the interval is 2.5 + 0.4 = 2.9 s, so at 27.8 m/s the
                 // decision comes about 80 m ahead of the player.
                 _distanceManeuverDecision = speed * interval;
@@ -101,7 +101,7 @@ public class Traffic : MonoBehaviour
     {
         _state = State.MoveForward;
         // Speed is rolled in km/h and stored in m/s.
-        _speed = Random.Range(_settings.minSpeed, _settings.maxSpeed) * 0.2777778f;
+        _speed = Random.Range(_settings.minSpeed, _settings.maxSpeed) * Speed.KmHToMs;
         // Range runs from End (20) up to Begin (50) because the car decides once it is within that
         // distance ahead of the player.
         _distanceManeuverDecision = Random.Range(_settings.distanceManeuverDecisionEnd, _settings.distanceManeuverDecisionBegin);
