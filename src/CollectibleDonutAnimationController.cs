@@ -17,7 +17,7 @@ public class CollectibleDonutAnimationController : MonoBehaviour
     void Awake()
     {
         collectibleDonuts.OnCollect += CollectibleDonuts_OnCollect;
-        anim.OnFinish += new System.Action(Anim_OnFinish);
+        anim.OnFinish += Anim_OnFinish;
     }
 
     void Anim_OnFinish()

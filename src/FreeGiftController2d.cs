@@ -43,7 +43,7 @@ public class FreeGiftController2d : MonoBehaviour {
 		for (int i=0; i<Mathf.Max(donutAll.transform.childCount, count); i++) {
 			GameObject obj;
 			if (i >= donutAll.transform.childCount) {
-				obj = GameObject.Instantiate(child0.gameObject) as GameObject;
+				obj = GameObject.Instantiate(child0.gameObject);
 				obj.transform.parent = child0.parent;
 				obj.transform.localScale = child0.localScale;
 				obj.transform.localRotation = Quaternion.Euler(0, 0, Random.Range(0,360.0f));

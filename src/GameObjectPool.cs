@@ -11,7 +11,7 @@ public partial class GameObjectPool : SingletonMonoBehaviour<GameObjectPool>
     {
         if (_instance == null)
         {
-            return (T)null;
+            return null;
         }
         return _instance.CreateInternal<T>(prefab);
     }
@@ -70,7 +70,7 @@ public partial class GameObjectPool : SingletonMonoBehaviour<GameObjectPool>
             List<GameObject> list = new List<GameObject>(entry.maxCount);
             for (int i = 0; i < entry.maxCount; ++i)
             {
-                GameObject go = (GameObject)Object.Instantiate(entry.prefab);
+                GameObject go = Object.Instantiate(entry.prefab);
                 go.transform.parent = transform;
                 go.SetActive(false);
                 list.Add(go);

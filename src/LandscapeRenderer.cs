@@ -117,7 +117,7 @@ public class LandscapeRenderer : SingletonMonoBehaviour<LandscapeRenderer>
         float horzLight = 1 - horzStripeContrast;
         float horzDark = 1;
         int horzHalfPeriod = horzStripePeriod / 2;
-        float vertStepU = (float)stripeIndex;
+        float vertStepU = stripeIndex;
 
         for (int i = 0; i < info.subDivCount + 1; i++)
         {

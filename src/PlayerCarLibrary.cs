@@ -30,9 +30,9 @@ public class PlayerCarLibrary : SingletonMonoBehaviour<PlayerCarLibrary>
         _playerCarsPrefabsList.RemoveAll(a => a.isEditorOnly);
         foreach (var playerCar in _playerCarsPrefabsList)
         {
-            GameObject prefab = Instantiate(playerCar.gameObject as Object) as GameObject;
+            GameObject prefab = Instantiate(playerCar.gameObject);
             // Keeps the prefab name without "(Clone)".
-            prefab.name = (playerCar.gameObject as Object).name;
+            prefab.name = playerCar.gameObject.name;
             Deactivate(prefab);
             _playerCarsList.Add(prefab);
         }
@@ -76,7 +76,7 @@ public class PlayerCarLibrary : SingletonMonoBehaviour<PlayerCarLibrary>
         {
             if(go.name == name)
             {
-                PlayerCar instance = Instantiate(go) as PlayerCar;
+                PlayerCar instance = Instantiate(go);
 
                 instance.transform.position = new Vector3(Road.instance.GetLaneOffset(Road.LaneInCenter), 0f, 0f);
                 instance.transform.rotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));

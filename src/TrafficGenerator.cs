@@ -75,12 +75,12 @@ public class TrafficGenerator : SingletonMonoBehaviour<TrafficGenerator>
         {
             for(int i = 0; i < spawnPatterns.Count; i++)
             {
-                spawnPatterns[i] = (ITrafficSpawnGrid)Instantiate(spawnPatterns[i]);
+                spawnPatterns[i] = Instantiate(spawnPatterns[i]);
                 spawnPatterns[i].transform.parent = transform;
             }
             if (debugSpawnPattern != null)
             {
-                debugSpawnPattern = (ITrafficSpawnGrid)Instantiate(debugSpawnPattern);
+                debugSpawnPattern = Instantiate(debugSpawnPattern);
                 debugSpawnPattern.transform.parent = transform;
             }
         }
