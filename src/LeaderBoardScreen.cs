@@ -275,7 +275,7 @@ public class LeaderBoardScreen : IScreen
     private IEnumerator TryJoinToGroupAsync(int groupId)
     {
         var loader = new VkGroupJoinLoader();
-        var routine = StartCoroutine(loader.Join(groupId.ToString()));
+        StartCoroutine(loader.Join(groupId.ToString()));
         yield return new WaitForSeconds(_delayBeforeShowLoadingPopupSeconds);
         if (loader.IsLoading)
         {

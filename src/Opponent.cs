@@ -226,10 +226,9 @@ public class Opponent : MonoBehaviour
         if (trafficCar != null)
         {
             trafficCar.GetComponent<CarController>().enabled = false;
-            Rigidbody playerRigidbody = GetComponent<Rigidbody>();
+            Rigidbody opponentRigidbody = GetComponent<Rigidbody>();
             Rigidbody trafficRigidbody = collision.collider.attachedRigidbody;
-            Vector3 v = playerRigidbody.velocity;
-            trafficRigidbody.velocity = v * 0.9f;
+            trafficRigidbody.velocity = opponentRigidbody.velocity * 0.9f;
 
             trafficRigidbody.AddExplosionForce(40f, collision.contacts[0].point, 30f, 0.1f, ForceMode.VelocityChange);
         }

@@ -41,7 +41,7 @@ public class ResultScreenButtonManager : MonoBehaviour
 
         // With the top hidden, startPriority stays None, so middle starts at EarnVideo (1).
         var middlePriority = middleButton.ActiveHighestPriorityButton(startPriority + 1);
-        var bottomPriority = bottomButton.ActiveHighestPriorityButton(middlePriority + 1);
+        bottomButton.ActiveHighestPriorityButton(middlePriority + 1);
 
         topFx = false;
         middleFX = false;
@@ -70,9 +70,8 @@ public class ResultScreenButtonManager : MonoBehaviour
     /// </summary>
     void OnShareClick()
     {
-        bool enter = allContainersInactive;
         animatorFXShareButton.SetBool("onselect", false);
-        animatorFXRestartButton.SetBool("onselect", enter);
+        animatorFXRestartButton.SetBool("onselect", allContainersInactive);
     }
 
     void OnEnable()

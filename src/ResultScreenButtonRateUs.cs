@@ -22,8 +22,7 @@ public class ResultScreenButtonRateUs : ResultScreenButton
         {
             UnityEngine.Debug.LogError("RateUs is not implemented in editor");
         }
-        string appUri = Application.bundleIdentifier;
-        Application.OpenURL(string.Format("market://details?id={0}", appUri));
+        Application.OpenURL(string.Format("market://details?id={0}", Application.bundleIdentifier));
         // Marked rated as soon as the store opens, whether or not the user rates.
         PlayerRateUs.instance.isRated = true;
     }

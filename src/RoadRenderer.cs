@@ -104,9 +104,8 @@ public class RoadRenderer : SingletonMonoBehaviour<RoadRenderer>
                 new Vector4(0f, curveFactor, 0f, 0f)
             );
         }
-        var tr = Camera.main.transform;
-        var v = tr.position;
-        transform.position = new Vector3(0, 0, Mathf.Floor(v.z / _tileHeight) * _tileHeight);
+        var cameraPosition = Camera.main.transform.position;
+        transform.position = new Vector3(0, 0, Mathf.Floor(cameraPosition.z / _tileHeight) * _tileHeight);
 
         if (ShadowReceiver.instance != null)
         {

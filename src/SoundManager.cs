@@ -294,35 +294,22 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, ISerialization
 
     public AudioSource PlaySfx(SoundEffect effect, GameObject parent)
     {
-        var localPosition = default(Vector3);
-        Transform parentTransform = parent.transform;
-        var spatialBlend = 1.0f;
-        return PlaySfxInternal(effect, localPosition, parentTransform, spatialBlend);
+        return PlaySfxInternal(effect, parent: parent.transform);
     }
 
     public AudioSource PlaySfx(SoundEffect effect, Vector3 position)
     {
-        Transform parentTransform = null;
-        var spatialBlend = 1.0f;
-        return PlaySfxInternal(effect, position, parentTransform, spatialBlend);
+        return PlaySfxInternal(effect, position);
     }
 
     public AudioSource PlaySfx2D(SoundEffect effect, bool loop = false)
     {
-        var localPosition = default(Vector3);
-        Transform parentTransform = null;
-        var spatialBlend = 0.0f;
-        bool loop1 = loop;
-        return PlaySfxInternal(effect, localPosition, parentTransform, spatialBlend, loop1);
+        return PlaySfxInternal(effect, spatialBlend: 0.0f, loop: loop);
     }
 
     public AudioSource PlaySfx2D(AudioClip clip, bool loop = false)
     {
-        var localPosition = default(Vector3);
-        Transform parentTransform = null;
-        var spatialBlend = 0.0f;
-        bool loop1 = loop;
-        return PlaySfxInternal(clip, localPosition, parentTransform, spatialBlend, loop1);
+        return PlaySfxInternal(clip, spatialBlend: 0.0f, loop: loop);
     }
 
     #endregion
