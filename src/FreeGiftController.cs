@@ -22,8 +22,8 @@ public class FreeGiftController : MonoBehaviour {
 	/// </summary>
 	void Start () {
 		donutAnimations = GetComponentsInChildren<DonutAnimation>();
-		foreach (var a in donutAnimations) {
-			a.cachedRenderer.enabled = false;
+		foreach (var donut in donutAnimations) {
+			donut.cachedRenderer.enabled = false;
 		}
 		_inited = true;
 	}

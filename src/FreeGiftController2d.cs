@@ -11,7 +11,7 @@ public class FreeGiftController2d : MonoBehaviour {
 	[SerializeField] private GameObject donutAll;
 	private int maxDonutsCount = 40;
 	private float donutAnimationDelay = 1;
-	private float donutAnimatinDuring = 0.01f;
+	private float donutAnimationDuration = 0.01f;
 	private List<GameObject> donuts = new List<GameObject>();
 	private List<Vector3> donutsStartPositions = new List<Vector3>();
 
@@ -41,23 +41,23 @@ public class FreeGiftController2d : MonoBehaviour {
 		var child0 = donutAll.transform.GetChild(0);
 		var delta = donutAll.GetComponent<UIWidget>().CalculateBounds().extents.magnitude;
 		for (int i=0; i<Mathf.Max(donutAll.transform.childCount, count); i++) {
-			GameObject obj;
+			GameObject donut;
 			if (i >= donutAll.transform.childCount) {
-				obj = GameObject.Instantiate(child0.gameObject);
-				obj.transform.parent = child0.parent;
-				obj.transform.localScale = child0.localScale;
-				obj.transform.localRotation = Quaternion.Euler(0, 0, Random.Range(0,360.0f));
+				donut = GameObject.Instantiate(child0.gameObject);
+				donut.transform.parent = child0.parent;
+				donut.transform.localScale = child0.localScale;
+				donut.transform.localRotation = Quaternion.Euler(0, 0, Random.Range(0,360.0f));
 			} else {
-				obj = donutAll.transform.GetChild(i).gameObject;
+				donut = donutAll.transform.GetChild(i).gameObject;
 			}
-			obj.SetActive(i<count);
+			donut.SetActive(i<count);
 			if (i < count) {
 				if (i < donutsStartPositions.Count) {
-					obj.transform.localPosition = donutsStartPositions[i];
+					donut.transform.localPosition = donutsStartPositions[i];
 				} else {
-					obj.transform.localPosition = new Vector3(Random.Range(-delta,delta), Random.Range(-delta,delta), 0);
+					donut.transform.localPosition = new Vector3(Random.Range(-delta,delta), Random.Range(-delta,delta), 0);
 				}
-				result.Add(obj);
+				result.Add(donut);
 			}
 		}
 		// Reversed, so the last donut placed is the first to fly.
@@ -84,13 +84,13 @@ public class FreeGiftController2d : MonoBehaviour {
 		// Maps the widget's screen point into this camera's world space.
 		Vector3 destination = camera.ScreenToWorldPoint(ScreenController.instance.widgetDonutScreenPosition);
 		var dist = (destination - donutAll.transform.position).magnitude;
-		var time = donutAnimatinDuring*donutsCount;
+		var time = donutAnimationDuration*donutsCount;
 		float speed = dist / time;
-		// Launches one donut every donutAnimatinDuring seconds. Each deactivates itself on
+		// Launches one donut every donutAnimationDuration seconds. Each deactivates itself on
 		// arrival.
 		foreach (GameObject child in new List<GameObject>(group)) {
-			child.GetComponent<DonutMover>().MoveTo(destination, (pointer)=>pointer.gameObject.SetActive(false));
-			yield return new WaitForSeconds(donutAnimatinDuring);
+			child.GetComponent<DonutMover>().MoveTo(destination, (mover)=>mover.gameObject.SetActive(false));
+			yield return new WaitForSeconds(donutAnimationDuration);
 		}
 		// Waits until every donut has arrived. Then the box closes, and after one more delay
 		// isPlaying clears before onFinishAnimation runs.

@@ -38,17 +38,17 @@ public class GridAllocator
 		}
 
 		// Random.Range with int arguments excludes the upper bound, so toCarPlace is exclusive.
-		int o = Random.Range(fromCarPlace, toCarPlace);
-		if (_status[laneIndex,o])
+		int carPlace = Random.Range(fromCarPlace, toCarPlace);
+		if (_status[laneIndex,carPlace])
 		{
-			_status[laneIndex,o] = false;
-			return o;
+			_status[laneIndex,carPlace] = false;
+			return carPlace;
 		}
 
 
 		// Scans upward from the random place first, then downward, and returns -1 when the lane's
 		// range is full.
-		for (int i = o + 1; i < toCarPlace; i++)
+		for (int i = carPlace + 1; i < toCarPlace; i++)
 		{
 			if (_status[laneIndex,i])
 			{
@@ -58,7 +58,7 @@ public class GridAllocator
 		}
 
 		//if everything above place is busy
-		for (int i = o - 1; i >= fromCarPlace; i--)
+		for (int i = carPlace - 1; i >= fromCarPlace; i--)
 		{
 			if (_status[laneIndex,i])
 			{

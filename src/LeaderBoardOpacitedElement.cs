@@ -10,8 +10,8 @@ public class LeaderBoardOpacitedElement: MonoBehaviour
 
     private UIWidget uiWidget;
     private static int elementsCount = 15;
-    private static float oneElemntSize = 1f/elementsCount;
-    private static float botStartPosition = oneElemntSize * (elementsCount - 1);
+    private static float oneElementSize = 1f/elementsCount;
+    private static float botStartPosition = oneElementSize * (elementsCount - 1);
 
     void Start()
     {
@@ -25,16 +25,16 @@ public class LeaderBoardOpacitedElement: MonoBehaviour
         var realY = 0.5f - bounds.center.y;
         float alpha = 1;
 
-        if (realY < oneElemntSize)
+        if (realY < oneElementSize)
         {
             // Slot size is 1/15, about 0.0667. At realY 0 the alpha is 0.25, and it rises to 1 at
             // the end of the first slot.
-            alpha = realY / oneElemntSize + 0.25f;
+            alpha = realY / oneElementSize + 0.25f;
         }
 
         if (realY > botStartPosition)
         {
-            alpha = 1 - (realY - botStartPosition) / oneElemntSize;
+            alpha = 1 - (realY - botStartPosition) / oneElementSize;
         }
 
         uiWidget.alpha = Mathf.Clamp(alpha, 0, 1);

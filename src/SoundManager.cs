@@ -55,13 +55,13 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, ISerialization
         {
             _isSoundEnable = value;
             // Both lists are muted so sources taken later keep the setting.
-            foreach (AudioSource a in SoundManager.instance.inactiveSourcesList)
+            foreach (AudioSource source in SoundManager.instance.inactiveSourcesList)
             {
-                a.mute = !value;
+                source.mute = !value;
             }
-            foreach (AudioSource a in SoundManager.instance.activeSourcesList)
+            foreach (AudioSource source in SoundManager.instance.activeSourcesList)
             {   
-                a.mute = !value;
+                source.mute = !value;
             }
 
             if (PlayerProfile.instance != null)
@@ -203,12 +203,12 @@ public class SoundManager : SingletonMonoBehaviour<SoundManager>, ISerialization
         // the list.
         for (int i = 0; i < audioSourcesPoolSize; ++i)
         {
-            GameObject instance = new GameObject("AudioSource", typeof(AudioSource));
-            AudioSource source = instance.GetComponent<AudioSource>();
+            GameObject sourceObject = new GameObject("AudioSource", typeof(AudioSource));
+            AudioSource source = sourceObject.GetComponent<AudioSource>();
             source.loop = false;
             source.playOnAwake = false;
-            instance.SetActive(false);
-            instance.transform.parent = this.transform;
+            sourceObject.SetActive(false);
+            sourceObject.transform.parent = this.transform;
             inactiveSourcesList.Add(source);
         }
         #endregion

@@ -139,7 +139,7 @@ public class Traffic : MonoBehaviour
                         int laneClose = _carController.ClosestLane;
                         // Lanes 0 and 4 are the outer edges, so there is no left lane from 0 and
                         // no right lane from 4.
-                        bool isFree = laneClose != 0;
+                        bool isFreeL = laneClose != 0;
                         bool isFreeR = laneClose != 4;
                         Vector3 p2 = transform.position;
                         var list = TrafficGenerator.instance.activeTrafficList;
@@ -152,16 +152,16 @@ public class Traffic : MonoBehaviour
 
                             // Stops scanning once both sides are blocked, since further cars
                             // cannot change the result.
-                            if (!isFree && !isFreeR)
+                            if (!isFreeL && !isFreeR)
                             {
                                 break;
                             }
 
-                            if (isFree)
+                            if (isFreeL)
                             {
                                 if (otherTraffic.IsLaneOccupied(p2, laneClose - 1))
                                 {
-                                    isFree = false;
+                                    isFreeL = false;
                                 }
                             }
 
@@ -174,18 +174,18 @@ public class Traffic : MonoBehaviour
                             }
                         }
 
-                        if (!isFree && !isFreeR)
+                        if (!isFreeL && !isFreeR)
                         {
                             _state = State.MoveForwardSkipManeuver;
                         }
                         else
                         {
                             _state = State.Maneuver;
-                            if (isFree && !isFreeR)
+                            if (isFreeL && !isFreeR)
                             {
                                 _carController.DesiredLane = laneClose - 1;
                             }
-                            else if (!isFree && isFreeR)
+                            else if (!isFreeL && isFreeR)
                             {
                                 _carController.DesiredLane = laneClose + 1;
                             }

@@ -137,34 +137,34 @@ public class TrafficGenerator : SingletonMonoBehaviour<TrafficGenerator>
                 // Each car sits at the centre of its car place: place 2 with a block length of 5
                 // lands 12.5 beyond the block start.
                 Vector3 pos = new Vector3(Road.instance.GetLaneOffset(spawnPoint.laneIndex), 0.0f, _nextSpawnDistance + (spawnPoint.carPlace + 0.5f) * spawnBlockLength);
-                Traffic i = _trafficPool.Create(Traffic.CollisionType.Punish, pos);
+                Traffic traffic = _trafficPool.Create(Traffic.CollisionType.Punish, pos);
                 // Create returns null when the pool for that type is empty, and that car is then
                 // skipped.
-                if (i != null)
+                if (traffic != null)
                 {
-                    i.Init(spawnPoint.laneIndex, LaneSwitchProbability);
+                    traffic.Init(spawnPoint.laneIndex, LaneSwitchProbability);
                 }
             }
             _spawnPointsCache.Clear();
             _nextSpawnDistance += spawnPattern.GetCarPlaceCount() * spawnBlockLength;
         }
 
-		float pp = playerPosition - killDistance;
+		float killPosition = playerPosition - killDistance;
 
 		// Candidates are collected first because Destroy removes them from ActiveList, which is
 		// being iterated.
 		var removeList = new List<Traffic>();
-		foreach (var i in _trafficPool.ActiveList)
+		foreach (var traffic in _trafficPool.ActiveList)
 		{
-			if (i.transform.position.z < pp)
+			if (traffic.transform.position.z < killPosition)
 			{
-				removeList.Add(i);
+				removeList.Add(traffic);
 			}
 		}
 
-		foreach (var i in removeList)
+		foreach (var traffic in removeList)
 		{
-			_trafficPool.Destroy(i);
+			_trafficPool.Destroy(traffic);
 		}
 	}
 

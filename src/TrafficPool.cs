@@ -10,7 +10,7 @@ public class TrafficPool
     List<Traffic> _activeList;
     List<Traffic> _allObjects;
 
-    public TrafficPool(Transform parent, List<TrafficGenerator.TrafficEntry> trafficeEntries)
+    public TrafficPool(Transform parent, List<TrafficGenerator.TrafficEntry> trafficEntries)
     {
         _activeList = new List<Traffic>();
         // One inactive list per CollisionType value, indexed by the enum's integer value.
@@ -21,11 +21,11 @@ public class TrafficPool
         }
 
         _allObjects = new List<Traffic>();
-        foreach (var o in trafficeEntries)
+        foreach (var entry in trafficEntries)
         {
-            for (int i = 0; i < o.maxCount; i++)
+            for (int i = 0; i < entry.maxCount; i++)
             {
-                var instance = Object.Instantiate<Traffic>(o.traffic);
+                var instance = Object.Instantiate<Traffic>(entry.traffic);
                 instance.transform.parent = parent;
                 instance.gameObject.SetActive(false);
                 _inactiveLists[(int)instance.collisionType].Add(instance);
@@ -38,11 +38,11 @@ public class TrafficPool
 
     public void DeactivateAll()
     {
-        foreach (var o in _activeList)
+        foreach (var traffic in _activeList)
         {
-            o.gameObject.SetActive(false);
+            traffic.gameObject.SetActive(false);
             // Clearing after the loop keeps the list intact while it is iterated.
-            _inactiveLists[(int)o.collisionType].Add(o);
+            _inactiveLists[(int)traffic.collisionType].Add(traffic);
         }
 
         _activeList.Clear();
@@ -66,22 +66,22 @@ public class TrafficPool
             return null;
         }
 
-        var s = _inactiveLists[(int)collisionType];
+        var inactiveList = _inactiveLists[(int)collisionType];
         // A random pick spreads the spawns across the different prefabs of the same type.
-        int index = UnityEngine.Random.Range(0, s.Count);
-        Traffic o = s[index];
+        int index = UnityEngine.Random.Range(0, inactiveList.Count);
+        Traffic traffic = inactiveList[index];
         _inactiveLists[(int)collisionType].RemoveAt(index);
-        _activeList.Add(o);
+        _activeList.Add(traffic);
 
-        o.transform.position = position;
+        traffic.transform.position = position;
         // A yaw of 180 degrees faces the car along -Z.
-        o.transform.rotation = Quaternion.Euler(new Vector3(0,180,0));
-        o.GetComponent<CarController>().enabled = true;
+        traffic.transform.rotation = Quaternion.Euler(new Vector3(0,180,0));
+        traffic.GetComponent<CarController>().enabled = true;
         // Rigidbody mass properties are recomputed in case the reused instance was altered.
-        o.GetComponent<Rigidbody>().ResetCenterOfMass();
-        o.GetComponent<Rigidbody>().ResetInertiaTensor();
-        o.gameObject.SetActive(true);
-        return o;
+        traffic.GetComponent<Rigidbody>().ResetCenterOfMass();
+        traffic.GetComponent<Rigidbody>().ResetInertiaTensor();
+        traffic.gameObject.SetActive(true);
+        return traffic;
     }
 
     /// <summary>

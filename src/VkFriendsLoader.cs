@@ -61,12 +61,12 @@ public class VkFriendsLoader
     {
         VkUserList = new List<VKUser>();
 
-        var releactObject = Json.Deserialize(response) as Dictionary<string, object>;
-        releactObject = releactObject["response"] as Dictionary<string, object>;
+        var json = Json.Deserialize(response) as Dictionary<string, object>;
+        json = json["response"] as Dictionary<string, object>;
 
-        TotalFriedsCount = Convert.ToInt32(releactObject["count"]);
+        TotalFriedsCount = Convert.ToInt32(json["count"]);
 
-        var users = (List<object>)releactObject["items"];
+        var users = (List<object>)json["items"];
         foreach (object u in users)
         {
             var user = VKUser.Deserialize(u);

@@ -10,8 +10,8 @@ public class VkFriendsOpacityComponent : MonoBehaviour
     /// <summary>
     /// With 10 elements one slot is 0.1, so fading near the bottom starts at 0.6 + 0.9 = 1.5.
     /// </summary>
-    private static float oneElemntSize = 1f/elementsCount;
-    private static float botStartPosition = 0.6f + oneElemntSize*(elementsCount - 1);
+    private static float oneElementSize = 1f/elementsCount;
+    private static float botStartPosition = 0.6f + oneElementSize*(elementsCount - 1);
 
 	void Start ()
 	{
@@ -25,20 +25,20 @@ public class VkFriendsOpacityComponent : MonoBehaviour
 
         // Measured down from 0.5 in absolute bounds; below one slot from the top the alpha rises
         // from 0.25, e.g. 0.05 gives 0.75.
-        float alpha = 0.5f - bounds.center.y;
-        float res = 1;
+        float realY = 0.5f - bounds.center.y;
+        float alpha = 1;
 
-        if (alpha < oneElemntSize)
+        if (realY < oneElementSize)
         {
-            res = alpha/oneElemntSize + 0.25f;
+            alpha = realY/oneElementSize + 0.25f;
         }
 
-        if (alpha > botStartPosition)
+        if (realY > botStartPosition)
         {
-            res = 1f - (alpha - botStartPosition) / oneElemntSize;
+            alpha = 1f - (realY - botStartPosition) / oneElementSize;
         }
 
-        uiWidget.alpha = Mathf.Clamp(res, 0, 1);
+        uiWidget.alpha = Mathf.Clamp(alpha, 0, 1);
     }
 
 }

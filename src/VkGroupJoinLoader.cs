@@ -57,7 +57,7 @@ public class VkGroupJoinLoader
 
     private void ParseResponse(string response)
     {
-        var releactObject = Json.Deserialize(response) as Dictionary<string, object>;
-        Success = 1 == Convert.ToInt32(releactObject["response"]);
+        var json = Json.Deserialize(response) as Dictionary<string, object>;
+        Success = 1 == Convert.ToInt32(json["response"]);
     }
 }

@@ -60,13 +60,13 @@ public class VkGroupsInfoLoader
     {
         VkGroupList = new List<VKGroup>();
 
-        var releactObject = Json.Deserialize(response) as Dictionary<string, object>;
+        var json = Json.Deserialize(response) as Dictionary<string, object>;
 
-        var users = (List<object>)releactObject["response"];
-        foreach (object u in users)
+        var groups = (List<object>)json["response"];
+        foreach (object item in groups)
         {
-            var user = VKGroup.Deserialise(u);
-            VkGroupList.Add(user);
+            var group = VKGroup.Deserialise(item);
+            VkGroupList.Add(group);
         }
     }
 }

@@ -72,8 +72,8 @@ public class VkSendAppEventLoader
 
     private void ParseResponse(string response)
     {
-        var releactObject = Json.Deserialize(response) as Dictionary<string, object>;
-        var value = releactObject["response"];
+        var json = Json.Deserialize(response) as Dictionary<string, object>;
+        var value = json["response"];
         if (Convert.ToInt32(value) != 1)
             Error = "Unknow error";
     }

@@ -61,9 +61,9 @@ public class VkUsersLoader
     {
         VkUserList = new List<VKUser>();
 
-        var releactObject = Json.Deserialize(response) as Dictionary<string, object>;
+        var json = Json.Deserialize(response) as Dictionary<string, object>;
 
-        var users = (List<object>)releactObject["response"];
+        var users = (List<object>)json["response"];
         foreach (object u in users)
         {
             var user = VKUser.Deserialize(u);

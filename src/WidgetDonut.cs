@@ -55,16 +55,16 @@ public class WidgetDonut : Widget {
 	/// </summary>
 	void LateUpdate () {
 		if (_cachedDonuts != Donuts) {
-			float d = duration;
-			int dd = Mathf.Abs(_cachedDonuts - Donuts);
-			if (dd < 10) {
-				d /= 4;
+			float tweenDuration = duration;
+			int donutChange = Mathf.Abs(_cachedDonuts - Donuts);
+			if (donutChange < 10) {
+				tweenDuration /= 4;
 			}
 			// Restarts from the beginning even if an earlier tween is still running.
 			tweener.tweenFactor = 0;
 			tweener.from = _cachedDonuts;
 			tweener.to = Donuts;
-			tweener.duration = d;
+			tweener.duration = tweenDuration;
 			tweener.PlayForward();
 			if (!string.IsNullOrEmpty(_animatorState)) {
 				_animator.SetBool(_animatorState, false);
