@@ -84,14 +84,14 @@ public class CarRenderer : MonoBehaviour
         var matrix_V = Camera.current.worldToCameraMatrix;
         var matrix_M = transform.localToWorldMatrix;
 
-        var carMatrix_M_cos = Mathf.Cos(_wheelsAngle);
-        var carMatrix_M_sin = Mathf.Sin(_wheelsAngle);
+        var wheelsAngleCos = Mathf.Cos(_wheelsAngle);
+        var wheelsAngleSin = Mathf.Sin(_wheelsAngle);
 
 		MultiplyMatrices(ref scratch[0], ref matrix_V, ref matrix_M);
-        MultiplyMatrices(ref scratch[1], ref matrix_V, ref matrix_M, ref wheelsLocalTransforms[0], carMatrix_M_cos, carMatrix_M_sin);
-        MultiplyMatrices(ref scratch[2], ref matrix_V, ref matrix_M, ref wheelsLocalTransforms[1], carMatrix_M_cos, carMatrix_M_sin);
-        MultiplyMatrices(ref scratch[3], ref matrix_V, ref matrix_M, ref wheelsLocalTransforms[2], carMatrix_M_cos, carMatrix_M_sin);
-        MultiplyMatrices(ref scratch[4], ref matrix_V, ref matrix_M, ref wheelsLocalTransforms[3], carMatrix_M_cos, carMatrix_M_sin);
+        MultiplyMatrices(ref scratch[1], ref matrix_V, ref matrix_M, ref wheelsLocalTransforms[0], wheelsAngleCos, wheelsAngleSin);
+        MultiplyMatrices(ref scratch[2], ref matrix_V, ref matrix_M, ref wheelsLocalTransforms[1], wheelsAngleCos, wheelsAngleSin);
+        MultiplyMatrices(ref scratch[3], ref matrix_V, ref matrix_M, ref wheelsLocalTransforms[2], wheelsAngleCos, wheelsAngleSin);
+        MultiplyMatrices(ref scratch[4], ref matrix_V, ref matrix_M, ref wheelsLocalTransforms[3], wheelsAngleCos, wheelsAngleSin);
 
         // set transform matrix to renderer
 		
@@ -167,10 +167,10 @@ public class CarRenderer : MonoBehaviour
 	    var i23 = m1.m20 * m2.m03 + m1.m21 * m2.m13 + m1.m22 * m2.m23 + m1.m23;
 
 		// m3.localPosition = I * m3.localPosition
-	    var i03n = i00 * m3.m00 + i01 * m3.m10 + i02 * m3.m20 + 0 * 0;
-	    var i04n = i00 * m3.m01 + i01 * m3.m11 + i02 * m3.m21 + 0 * 0;
-	    var i05n = i00 * m3.m02 + i01 * m3.m12 + i02 * m3.m22 + 0 * 0;
-	    var i06n = i00 * m3.m03 + i01 * m3.m13 + i02 * m3.m23 + i03;
+	    var i00n = i00 * m3.m00 + i01 * m3.m10 + i02 * m3.m20 + 0 * 0;
+	    var i01n = i00 * m3.m01 + i01 * m3.m11 + i02 * m3.m21 + 0 * 0;
+	    var i02n = i00 * m3.m02 + i01 * m3.m12 + i02 * m3.m22 + 0 * 0;
+	    var i03n = i00 * m3.m03 + i01 * m3.m13 + i02 * m3.m23 + i03;
 
 	    var i10n = i10 * m3.m00 + i11 * m3.m10 + i12 * m3.m20 + 0 * 0;
 	    var i11n = i10 * m3.m01 + i11 * m3.m11 + i12 * m3.m21 + 0 * 0;
@@ -184,10 +184,10 @@ public class CarRenderer : MonoBehaviour
 	    
 	    // Column 0 stays unchanged as the rotation axis; columns 1 and 2 are rotated by cos and
 	    // sin.
-	    result.m00 = i03n;
-		result.m01 = i04n * cos - i05n * sin;
-		result.m02 = i04n * sin + i05n * cos;
-		result.m03 = i06n;
+	    result.m00 = i00n;
+		result.m01 = i01n * cos - i02n * sin;
+		result.m02 = i01n * sin + i02n * cos;
+		result.m03 = i03n;
 		result.m10 = i10n;
 		result.m11 = i11n * cos - i12n * sin;
 		result.m12 = i11n * sin + i12n * cos;

@@ -38,9 +38,9 @@ public class DonutMover : MonoBehaviour {
 	public void SetPositions ( Vector3 from, Vector3 to ) {
 		this.from = from;
 		this.to = to;
-		float distSum = to.x-from.x;
+		float distX = to.x-from.x;
 		p1 = from;
-		p1.x += Random.Range(-distSum*2, distSum);
+		p1.x += Random.Range(-distX*2, distX);
 		p1.y = to.y;
 		p2 = to;
 	}

@@ -143,15 +143,15 @@ public static class GameObjectUtils
     /// Reads or writes a non-public instance field by name through reflection. Fields declared in
     /// base classes are not found, and an unknown name leaves field null.
     /// </summary>
-    public static void SetPrivateValue<T>(this UnityEngine.Object obj, string nameValue, T value)
+    public static void SetPrivateValue<T>(this UnityEngine.Object obj, string fieldName, T value)
     {
-        var field = obj.GetType().GetField(nameValue, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        var field = obj.GetType().GetField(fieldName, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
         field.SetValue(obj, value);
     }
 
-    public static T GetPrivateValue<T>(this UnityEngine.Object obj, string nameValue)
+    public static T GetPrivateValue<T>(this UnityEngine.Object obj, string fieldName)
     {
-        var field = obj.GetType().GetField(nameValue, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        var field = obj.GetType().GetField(fieldName, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
         return (T)field.GetValue(obj);
     }
 }

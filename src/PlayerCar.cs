@@ -492,16 +492,16 @@ public class PlayerCar : MonoBehaviour
 
     void OnTriggerEnter(Collider collider)
     {
-        var col = collider.GetComponent<Collectible>();
-        if (col != null)
+        var collectible = collider.GetComponent<Collectible>();
+        if (collectible != null)
         {
             // Only donuts pay; every collectible is told it was picked up.
-            if (col.type == CollectibleType.Donuts)
+            if (collectible.type == CollectibleType.Donuts)
             {
-                PlayerProfile.instance.ChangeDonuts(col.amount, true);
+                PlayerProfile.instance.ChangeDonuts(collectible.amount, true);
             }
 
-            col.NotifyCollect();
+            collectible.NotifyCollect();
         }
     }
 

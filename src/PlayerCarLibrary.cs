@@ -30,11 +30,11 @@ public class PlayerCarLibrary : SingletonMonoBehaviour<PlayerCarLibrary>
         _playerCarsPrefabsList.RemoveAll(a => a.isEditorOnly);
         foreach (var playerCar in _playerCarsPrefabsList)
         {
-            GameObject prefab = Instantiate(playerCar.gameObject);
+            GameObject carCopy = Instantiate(playerCar.gameObject);
             // Keeps the prefab name without "(Clone)".
-            prefab.name = playerCar.gameObject.name;
-            Deactivate(prefab);
-            _playerCarsList.Add(prefab);
+            carCopy.name = playerCar.gameObject.name;
+            Deactivate(carCopy);
+            _playerCarsList.Add(carCopy);
         }
 
         SetVisibleCarList(false);
@@ -72,11 +72,11 @@ public class PlayerCarLibrary : SingletonMonoBehaviour<PlayerCarLibrary>
     /// </summary>
     public PlayerCar CreateCar(string name)
     {
-        foreach (PlayerCar go in _playerCarsPrefabsList)
+        foreach (PlayerCar carPrefab in _playerCarsPrefabsList)
         {
-            if(go.name == name)
+            if(carPrefab.name == name)
             {
-                PlayerCar instance = Instantiate(go);
+                PlayerCar instance = Instantiate(carPrefab);
 
                 instance.transform.position = new Vector3(Road.instance.GetLaneOffset(Road.LaneInCenter), 0f, 0f);
                 instance.transform.rotation = Quaternion.Euler(new Vector3(0f, 180f, 0f));
@@ -89,11 +89,11 @@ public class PlayerCarLibrary : SingletonMonoBehaviour<PlayerCarLibrary>
     public string GetTitle(string name)
     {
 
-        foreach (PlayerCar go in _playerCarsPrefabsList)
+        foreach (PlayerCar carPrefab in _playerCarsPrefabsList)
         {
-            if (go.name == name)
+            if (carPrefab.name == name)
             {
-                return go.Title;
+                return carPrefab.Title;
             }
         }
         // Empty when no prefab has that name.

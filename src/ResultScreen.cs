@@ -133,9 +133,9 @@ public class ResultScreen : IScreen
 
         // The timer shows while the gift is not yet available. A missing singleton counts as
         // hidden.
-        bool isFreeGiftActive = PlayerFreeGift.instance && !PlayerFreeGift.instance.isEnableGift;
-        freeGiftTimerGroup.SetActive(isFreeGiftActive);
-        if (isFreeGiftActive)
+        bool isFreeGiftTimerActive = PlayerFreeGift.instance && !PlayerFreeGift.instance.isEnableGift;
+        freeGiftTimerGroup.SetActive(isFreeGiftTimerActive);
+        if (isFreeGiftTimerActive)
         {
             freeGiftTimerGroup.transform.localPosition = localLabelPositions[itemIndex];
             itemIndex++;

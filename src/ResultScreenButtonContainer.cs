@@ -111,8 +111,8 @@ public class ResultScreenButtonContainer : MonoBehaviour
         for (int typeNum = (int)startPriority; typeNum < (int)ResultScreenButton.ButtonType.Last; typeNum++)
         {
             var currentType = (ResultScreenButton.ButtonType)typeNum;
-            var button = cachedbuttons.Find(a => a.type == currentType);
-            if (button != null && button.isEnable)
+            var childButton = cachedbuttons.Find(a => a.type == currentType);
+            if (childButton != null && childButton.isEnable)
             {
                 type = currentType;
                 break;

@@ -26,22 +26,22 @@ public class SlalomSpawnGrid : ITrafficSpawnGrid
         // The chain starts in the player's lane, and every step moves one lane sideways.
         int lane = GamePlay.playerCar.CurrentLaneIndex;
 
-        int carplace = 0;
+        int carPlace = 0;
 
-        spawnPositionsList.Add(new TrafficSpawnPoint(lane, carplace));
-        carplace += _stepSizeInCarPlaces;
+        spawnPositionsList.Add(new TrafficSpawnPoint(lane, carPlace));
+        carPlace += _stepSizeInCarPlaces;
 
         // The first car is always placed, even when count is 0, and the loop counts down from
         // there while cars are still owed.
         count--;
 
-        while(carplace < _carPlaceCount && count > 0)
+        while(carPlace < _carPlaceCount && count > 0)
         {
             _lanesCache.Clear();
 
             if (lane - 1 >= 0)
             {
-                int currentCarPlace = carplace + UnityEngine.Random.Range(-_stepSizeVariation, _stepSizeVariation + 1);
+                int currentCarPlace = carPlace + UnityEngine.Random.Range(-_stepSizeVariation, _stepSizeVariation + 1);
                 // Jitter is capped only at the top; a negative step variation could yield a car
                 // place below zero.
                 spawnPositionsList.Add(new TrafficSpawnPoint(lane - 1, Mathf.Min(currentCarPlace, _carPlaceCount-1)));
@@ -55,7 +55,7 @@ public class SlalomSpawnGrid : ITrafficSpawnGrid
 
             if (lane + 1 < GlobalConst.TrafficGeneratorPoolSize)
             {
-                int currentCarPlace = carplace + UnityEngine.Random.Range(-_stepSizeVariation, _stepSizeVariation + 1);
+                int currentCarPlace = carPlace + UnityEngine.Random.Range(-_stepSizeVariation, _stepSizeVariation + 1);
                 spawnPositionsList.Add(new TrafficSpawnPoint(lane + 1, Mathf.Min(currentCarPlace, _carPlaceCount - 1)));
 
                 _lanesCache.Add(lane + 1);
@@ -68,7 +68,7 @@ public class SlalomSpawnGrid : ITrafficSpawnGrid
             // The next step continues from one of the lanes just filled.
             lane = _lanesCache[UnityEngine.Random.Range(0, _lanesCache.Count)];
 
-            carplace += _stepSizeInCarPlaces;
+            carPlace += _stepSizeInCarPlaces;
         }
     }
 }

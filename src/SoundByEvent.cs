@@ -86,9 +86,9 @@ public class SoundByEvent : MonoBehaviour
 		// Events with no entries play nothing.
 		if(_sounds.ContainsKey(soundEvent))
 		{
-			foreach(var f in _sounds[soundEvent])
+			foreach(var data in _sounds[soundEvent])
 			{
-				PlaySound(f.soundEffect);
+				PlaySound(data.soundEffect);
 				
 			}
 		}

@@ -38,7 +38,7 @@ public class WidgetQuestItem : Widget {
 		}
 	}
 
-	public void Show ( bool state ) {
-		_root.SetActive(state);
+	public void Show ( bool active ) {
+		_root.SetActive(active);
 	}
 }
