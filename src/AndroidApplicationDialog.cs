@@ -58,22 +58,22 @@ public static class AndroidApplicationDialog
 			Builder.Call<AndroidJavaObject> ("setCancelable", cancelable);
 
 			if(!string.IsNullOrEmpty(messageYes))
-				Builder.Call<AndroidJavaObject> ("setPositiveButton", messageYes, new ButtonListner(Result.Yes));
+				Builder.Call<AndroidJavaObject> ("setPositiveButton", messageYes, new ButtonListener(Result.Yes));
 
 			if(!string.IsNullOrEmpty(messageNo))
-				Builder.Call<AndroidJavaObject> ("setNegativeButton", messageNo, new ButtonListner(Result.No));
+				Builder.Call<AndroidJavaObject> ("setNegativeButton", messageNo, new ButtonListener(Result.No));
 
-			Builder.Call<AndroidJavaObject> ("setOnCancelListener", new CancelListner());
+			Builder.Call<AndroidJavaObject> ("setOnCancelListener", new CancelListener());
 			AndroidJavaObject alertDialog = Builder.Call<AndroidJavaObject> ("create");
 			alertDialog.Call ("show");
 		}));
 	}
 
-	private class ButtonListner : AndroidJavaProxy
+	private class ButtonListener : AndroidJavaProxy
 	{
 		private Result _result;
 
-		public ButtonListner(Result result) : base ("android.content.DialogInterface$OnClickListener")
+		public ButtonListener(Result result) : base ("android.content.DialogInterface$OnClickListener")
 		{
 			_result = result;
 		}
@@ -84,9 +84,9 @@ public static class AndroidApplicationDialog
 		}
 	}
 	
-	private class CancelListner : AndroidJavaProxy
+	private class CancelListener : AndroidJavaProxy
 	{
-		public CancelListner() : base ("android.content.DialogInterface$OnCancelListener")
+		public CancelListener() : base ("android.content.DialogInterface$OnCancelListener")
 		{
 		}
 		

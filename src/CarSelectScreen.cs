@@ -210,13 +210,13 @@ public class CarSelectScreen : IScreen {
 	private void onColliderPopUpClick( GameObject go ) {
 		// Both click and press on the popup collider close it, so the coroutine may be started
 		// more than once per dismissal.
-		StartCoroutine( SetVisibleCarNumerator() );
+		StartCoroutine( SetVisibleCarEnumerator() );
 
 		buyCarAnimator.SetBool( "buy", false );
 		colliderPopUp.SetActive( false );
 	}
 
-	private IEnumerator SetVisibleCarNumerator() {
+	private IEnumerator SetVisibleCarEnumerator() {
 		// The short wait lets the popup close animation run before the full list is shown again.
 		yield return new WaitForSeconds( 0.3f );
 

@@ -108,7 +108,7 @@ public class DonutAnimation : MonoBehaviour
 
         // Handlers are cleared first, so reusing the tweener does not stack finish callbacks.
         tweener.onFinished.Clear();
-        tweener.onFinished.Add(new EventDelegate(onTweenetFinished));
+        tweener.onFinished.Add(new EventDelegate(onTweenFinished));
 
         transform.rotation = Random.rotation;
         _startRotation = true;
@@ -129,7 +129,7 @@ public class DonutAnimation : MonoBehaviour
 
     TweenPosition tweener;
 
-    void onTweenetFinished()
+    void onTweenFinished()
     {
         _startRotation = false;
         if (cachedRenderer)

@@ -59,7 +59,7 @@ public class FreeGiftScreen : IScreen {
 
 	private void StopAnimationAndCollectGift() {
 		giftController.StopAnimation();
-		OnFinishPlay( increaceSpeed: true );
+		OnFinishPlay( increaseSpeed: true );
 	}
 
 	private void StartGiftAnimation() {
@@ -74,13 +74,13 @@ public class FreeGiftScreen : IScreen {
 		giftController.Play( donuts, () => OnFinishPlay(), () => onFinishedTween() );
     }
 
-    private void OnFinishPlay( bool increaceSpeed = false ) {
-        // Restarts the count from 0 up to the gift amount; the skip path passes increaceSpeed and
+    private void OnFinishPlay( bool increaseSpeed = false ) {
+        // Restarts the count from 0 up to the gift amount; the skip path passes increaseSpeed and
         // runs it in 1 second instead of 2.
         donutsTweener.tweenFactor = 0.0f;
         donutsTweener.from		= 0;
         donutsTweener.to		= donuts;
-        donutsTweener.duration 	= increaceSpeed ? 1.0f : 2.0f;
+        donutsTweener.duration 	= increaseSpeed ? 1.0f : 2.0f;
         donutsTweener.ignoreTimeScale = true;
         donutsTweener.onFinished.Clear();
         donutsTweener.PlayForward();

@@ -72,14 +72,14 @@ public class LeaderBoardScreen : IScreen
     private const string AnimatorLeaderBoardOnTriggerKey = "on";
     private const string AnimatorLeaderBoardOffTriggerKey = "off";
     private const string AnimatorVkButtonsIsOnKey = "on";
-    private const string AnimatorVkJoinIsOnTriggerKey = "IsOn";
+    private const string AnimatorVkJoinIsOnKey = "IsOn";
 
     /// <summary>
     /// Each state sets the back button, the input, the leaderboard container and the dialog
     /// animators together. A new state must set all of them or the state it replaces leaves some
     /// stale.
     /// </summary>
-    private enum LeaderBordScreenState
+    private enum LeaderBoardScreenState
     {
         SignInToVk,
         ConfirmJoinToVkGamesGroup,
@@ -146,9 +146,9 @@ public class LeaderBoardScreen : IScreen
     /// Hides the VK buttons while the popup is up and shows them again on both the error and the
     /// success path. On error the retry restarts this routine with the same scope.
     /// </summary>
-    private IEnumerator LoadLeaderBoardAsync(bool isGLobal)
+    private IEnumerator LoadLeaderBoardAsync(bool isGlobal)
     {
-        vkLeaderBoard.Loading(isGLobal);
+        vkLeaderBoard.Loading(isGlobal);
         yield return new WaitForSeconds(_delayBeforeShowLoadingPopupSeconds);
         if (vkLeaderBoard.IsLoading)
         {
@@ -175,7 +175,7 @@ public class LeaderBoardScreen : IScreen
                 {
                 }
 
-                _loadLeaderBoardRoutine = StartCoroutine(LoadLeaderBoardAsync(isGLobal));
+                _loadLeaderBoardRoutine = StartCoroutine(LoadLeaderBoardAsync(isGlobal));
             });
             yield break;
         }
@@ -232,9 +232,9 @@ public class LeaderBoardScreen : IScreen
             else
             {
                 if (groupId == idOurVkGames)
-                    SetState(LeaderBordScreenState.ConfirmJoinToVkOurGroup);
+                    SetState(LeaderBoardScreenState.ConfirmJoinToVkOurGroup);
                 else
-                    SetState(LeaderBordScreenState.ConfirmJoinToVkGamesGroup);
+                    SetState(LeaderBoardScreenState.ConfirmJoinToVkGamesGroup);
             }
         }
         else
@@ -257,18 +257,18 @@ public class LeaderBoardScreen : IScreen
         loadingPopup.Hide();
         SetVkButtonsVisible(true);
         ScreenController.instance.ShowBackButon();
-        SetState(LeaderBordScreenState.ShowLeaderBoards);
+        SetState(LeaderBoardScreenState.ShowLeaderBoards);
     }
 
     private void SetConfirmJoinDialogVisibility(int groupId, bool visibility)
     {
         if (groupId == idOurVkGames)
         {
-            animatorvkJoinOurGroup.SetBool(AnimatorVkJoinIsOnTriggerKey, visibility);
+            animatorvkJoinOurGroup.SetBool(AnimatorVkJoinIsOnKey, visibility);
         }
         if (groupId == idGroupVkGames)
         {
-            animatorvkJoinGamesVkGroup.SetBool(AnimatorVkJoinIsOnTriggerKey, visibility);
+            animatorvkJoinGamesVkGroup.SetBool(AnimatorVkJoinIsOnKey, visibility);
         }
     }
 
@@ -306,7 +306,7 @@ public class LeaderBoardScreen : IScreen
     private void JoinToGroupSuccess(int groupId)
     {
         VkHelper.OpenVkPublicPage(groupId);
-        SetState(LeaderBordScreenState.ShowLeaderBoards);
+        SetState(LeaderBoardScreenState.ShowLeaderBoards);
         SetVkButtonsVisible(true);
     }
 
@@ -333,7 +333,7 @@ public class LeaderBoardScreen : IScreen
 
     private void CheckVkStatus()
     {
-        SetState(VkApi.VkApiInstance.IsUserLoggedIn ? LeaderBordScreenState.ShowLeaderBoards : LeaderBordScreenState.SignInToVk);
+        SetState(VkApi.VkApiInstance.IsUserLoggedIn ? LeaderBoardScreenState.ShowLeaderBoards : LeaderBoardScreenState.SignInToVk);
     }
 
     /// <summary>
@@ -420,11 +420,11 @@ public class LeaderBoardScreen : IScreen
     /// ShowLeaderBoards restarts LoadAllUserInfo every time it is entered, including after a join
     /// confirm or a cancel.
     /// </summary>
-    private void SetState(LeaderBordScreenState screenState)
+    private void SetState(LeaderBoardScreenState screenState)
     {
         switch (screenState)
         {
-            case LeaderBordScreenState.ConfirmJoinToVkGamesGroup:
+            case LeaderBoardScreenState.ConfirmJoinToVkGamesGroup:
                 loadingPopup.Hide();
                 leaderboardContainer.SetActive(false);
                 SetVkButtonsVisible(false);
@@ -436,7 +436,7 @@ public class LeaderBoardScreen : IScreen
                 // ids for the dialog animators to react.
                 _groupIdToConfirmJoin = idGroupVkGames;
                 break;
-            case LeaderBordScreenState.ConfirmJoinToVkOurGroup:
+            case LeaderBoardScreenState.ConfirmJoinToVkOurGroup:
                 loadingPopup.Hide();
                 leaderboardContainer.SetActive(false);
                 SetVkButtonsVisible(false);
@@ -446,7 +446,7 @@ public class LeaderBoardScreen : IScreen
                 SetConfirmJoinDialogVisibility(idOurVkGames, true);
                 _groupIdToConfirmJoin = idOurVkGames;
                 break;
-            case LeaderBordScreenState.ShowLeaderBoards:
+            case LeaderBoardScreenState.ShowLeaderBoards:
                 try
                 {
                     StopCoroutine("LoadAllUserInfo");
@@ -464,7 +464,7 @@ public class LeaderBoardScreen : IScreen
                 SetConfirmJoinDialogVisibility(idGroupVkGames, false);
                 SetConfirmJoinDialogVisibility(idOurVkGames, false);
                 break;
-            case LeaderBordScreenState.SignInToVk:
+            case LeaderBoardScreenState.SignInToVk:
                 leaderboardContainer.SetActive(false);
                 leaderBoardScreenInput.inputAccept = true;
                 googlePlayButton.gameObject.SetActive(true);

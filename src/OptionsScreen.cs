@@ -74,13 +74,13 @@ public class OptionsScreen : IScreen
         ScreenController.instance.SelectScreen<VkFriendsRequestScreen>(true);
     }
 
-    void SubscrbleVkEvents()
+    void SubscribeVkEvents()
     {
         VkApi.VkApiInstance.LoggedIn += CheckVkStatus;
         VkApi.VkApiInstance.LoggedOut += CheckVkStatus;
     }
 
-    void UnSubscribleVkEvents()
+    void UnsubscribeVkEvents()
     {
         VkApi.VkApiInstance.LoggedIn -= CheckVkStatus;
         VkApi.VkApiInstance.LoggedOut -= CheckVkStatus;
@@ -93,7 +93,7 @@ public class OptionsScreen : IScreen
     private void OnEnable()
     {
         CheckVkStatus();
-        SubscrbleVkEvents();
+        SubscribeVkEvents();
         CheckGooglePlayStatus();
     }
 
@@ -278,6 +278,6 @@ public class OptionsScreen : IScreen
 
     void OnDisable()
     {
-        UnSubscribleVkEvents();
+        UnsubscribeVkEvents();
     }
 }

@@ -12,7 +12,7 @@ public class PlayerCar : MonoBehaviour
     /// 1/3.6; SpeedInKmH converts back with 3.6.
     /// </summary>
     private const float KmHToMps = 0.2777778f;
-    private const float VeritcalPositionToAssumeCarHasFallDown = -1f;
+    private const float VerticalPositionToAssumeCarHasFallDown = -1f;
 
     [SerializeField] private ObscuredInt   hp                          = 1;
     [SerializeField] private ObscuredFloat invulnarabilityTimeAfterDamage = 10.0f;
@@ -356,7 +356,7 @@ public class PlayerCar : MonoBehaviour
                 var carAngularSpeedMinimumToStopMoving = 0.1f;
                 // Thresholds are on squared magnitudes: 0.1 is about 0.32 m/s or rad/s.
                 var stoppedMoving = cachedRigidbody.velocity.sqrMagnitude < carSpeedMinimumToStopMoving && cachedRigidbody.angularVelocity.sqrMagnitude < carAngularSpeedMinimumToStopMoving;
-                var fallDownGameResult = (cachedRigidbody.position.y < VeritcalPositionToAssumeCarHasFallDown);
+                var fallDownGameResult = (cachedRigidbody.position.y < VerticalPositionToAssumeCarHasFallDown);
                 
                 if (stoppedMoving || fallDownGameResult)
                 {

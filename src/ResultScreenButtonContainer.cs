@@ -16,7 +16,7 @@ public class ResultScreenButtonContainer : MonoBehaviour
     private Animator animatorBkgFX;
 
     private List<ResultScreenButton> _buttons;
-    private List<ResultScreenButton> cachedbuttons
+    private List<ResultScreenButton> cachedButtons
     {
         get
         {
@@ -70,7 +70,7 @@ public class ResultScreenButtonContainer : MonoBehaviour
 
         Debug.LogFormat("{0}  {1} ", name, type); 
 
-        foreach (var item in cachedbuttons)
+        foreach (var item in cachedButtons)
         {
             if (item.type == type)
             {
@@ -111,7 +111,7 @@ public class ResultScreenButtonContainer : MonoBehaviour
         for (int typeNum = (int)startPriority; typeNum < (int)ResultScreenButton.ButtonType.Last; typeNum++)
         {
             var currentType = (ResultScreenButton.ButtonType)typeNum;
-            var childButton = cachedbuttons.Find(a => a.type == currentType);
+            var childButton = cachedButtons.Find(a => a.type == currentType);
             if (childButton != null && childButton.isEnable)
             {
                 type = currentType;

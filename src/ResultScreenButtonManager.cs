@@ -19,7 +19,7 @@ public class ResultScreenButtonManager : MonoBehaviour
     [SerializeField]
     private Animator animatorFXRestartButton;
 
-    private bool topFx;
+    private bool topFX;
     private bool middleFX;
     private bool bottomFX;
     private bool allContainersInactive;
@@ -43,20 +43,20 @@ public class ResultScreenButtonManager : MonoBehaviour
         var middlePriority = middleButton.ActiveHighestPriorityButton(startPriority + 1);
         bottomButton.ActiveHighestPriorityButton(middlePriority + 1);
 
-        topFx = false;
+        topFX = false;
         middleFX = false;
         bottomFX = false;
 
-        topFx = topButton.isClickable;
+        topFX = topButton.isClickable;
         // The conditions chain, so at most one container is highlighted.
-        middleFX = !topFx && middleButton.isClickable;
-        bottomFX = !topFx && !middleFX && bottomButton.isClickable;
+        middleFX = !topFX && middleButton.isClickable;
+        bottomFX = !topFX && !middleFX && bottomButton.isClickable;
 
-        topButton.ActivateFXAnimation(topFx);
+        topButton.ActivateFXAnimation(topFX);
         middleButton.ActivateFXAnimation(middleFX);
         bottomButton.ActivateFXAnimation(bottomFX);
 
-        allContainersInactive = !topFx && !middleFX && !bottomFX;
+        allContainersInactive = !topFX && !middleFX && !bottomFX;
 
         // If no container is clickable, share glows when the top is hidden, otherwise restart
         // glows.

@@ -29,17 +29,17 @@ public class ScreenInput : MonoBehaviour
         }
     }
 
-    private List<UIInputEnable> _uiInputAnbleList;
+    private List<UIInputEnable> _uiInputEnableList;
     public List<UIInputEnable> uiInputEnableList
     {
         get
         {
-            if (_uiInputAnbleList == null)
+            if (_uiInputEnableList == null)
             {
-                _uiInputAnbleList = new List<UIInputEnable>(GetComponentsInChildren<UIInputEnable>(true));
+                _uiInputEnableList = new List<UIInputEnable>(GetComponentsInChildren<UIInputEnable>(true));
             }
 
-            return _uiInputAnbleList;
+            return _uiInputEnableList;
         }
     }
 

@@ -15,16 +15,16 @@ public class VkAppLeaderboardLoader
     public List<VkUserWithLevel> UserWithLevelList { get; private set; }
     public int Count { get; private set; }
 
-    private bool _isloading;
+    private bool _isLoading;
 
     public bool IsLoading
     {
-        get { return _isloading; }
+        get { return _isLoading; }
     }
 
     public IEnumerator Load(VkLeaderBoardType vkLeaderBoardType, bool global)
     {
-        _isloading = true;
+        _isLoading = true;
         string url = string.Format("apps.getLeaderboard?type={0}&global={1}&extended={2}",
             vkLeaderBoardType.ToVkApiString(),
             global ? 1 : 0,
@@ -49,13 +49,13 @@ public class VkAppLeaderboardLoader
                         Error = ex.Message;
                     }
                 }
-                _isloading = false;
+                _isLoading = false;
             }
         };
 
         VkApi.VkApiInstance.Call(request, false);
 
-        while (_isloading)
+        while (_isLoading)
             yield return new WaitForEndOfFrame();
     }
 

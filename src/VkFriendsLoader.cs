@@ -15,16 +15,16 @@ public class VkFriendsLoader
     public int TotalFriedsCount { get; private set; }
     public string Error { get; private set; }
 
-    private bool _isloading;
+    private bool _isLoading;
 
     public bool IsLoading
     {
-        get { return _isloading; }
+        get { return _isLoading; }
     }
 
     public IEnumerator Load(int count, int offset)
     {
-        _isloading = true;
+        _isLoading = true;
         string url = string.Format("friends.get?order=name&count={0}&offset={1}&fields=photo_200", count, offset);
 
         var request = new VKRequest
@@ -47,13 +47,13 @@ public class VkFriendsLoader
                         Error = ex.Message;
                     }
                 }
-                _isloading = false;
+                _isLoading = false;
             }
         };
 
         VkApi.VkApiInstance.Call(request, false);
 
-        while (_isloading)
+        while (_isLoading)
             yield return new WaitForEndOfFrame();
     }
 

@@ -13,16 +13,16 @@ public class VkGroupJoinLoader
 
     public string Error { get; private set; }
     public bool Success { get; private set; }
-    private bool _isloading;
+    private bool _isLoading;
 
     public bool IsLoading
     {
-        get { return _isloading; }
+        get { return _isLoading; }
     }
 
     public IEnumerator Join(string groupId)
     {
-        _isloading = true;
+        _isLoading = true;
         string url = string.Format("groups.join?group_id={0}", groupId);
 
         var request = new VKRequest
@@ -45,13 +45,13 @@ public class VkGroupJoinLoader
                         Error = ex.Message;
                     }
                 }
-                _isloading = false;
+                _isLoading = false;
             }
         };
 
         VkApi.VkApiInstance.Call(request, false);
 
-        while (_isloading)
+        while (_isLoading)
             yield return new WaitForEndOfFrame();
     }
 

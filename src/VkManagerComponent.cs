@@ -13,7 +13,7 @@ public class VkManagerComponent : MonoBehaviour, IVkManager
     /// Set in Start, so it stays null until this component has started.
     /// </summary>
     public static IVkManager Instance;
-    private bool _waitFriendInnvite;
+    private bool _waitFriendInvite;
     private Action<bool> _onVkFriendInvited;
 
     public IVKWrapper Wrapper = new VKWrapper();
@@ -44,12 +44,12 @@ public class VkManagerComponent : MonoBehaviour, IVkManager
 
         // Set before sending so that the loop below waits until vkPluginResponse clears it; if no
         // reply ever comes, the coroutine never ends.
-        _waitFriendInnvite = true;
+        _waitFriendInvite = true;
         Wrapper.sendInvitation(vkUserIdParsed,
                         inviteText,
                         requestName,
                         inviteKey);
-        while (_waitFriendInnvite)
+        while (_waitFriendInvite)
         {
             yield return new WaitForEndOfFrame();
         }
@@ -68,12 +68,12 @@ public class VkManagerComponent : MonoBehaviour, IVkManager
             yield break;
         }
 
-        _waitFriendInnvite = true;
+        _waitFriendInvite = true;
         Wrapper.sendRequest(vkUserIdParsed,
                         inviteText,
                         requestName,
                         inviteKey);
-        while (_waitFriendInnvite)
+        while (_waitFriendInvite)
         {
             yield return new WaitForEndOfFrame();
         }
@@ -122,7 +122,7 @@ public class VkManagerComponent : MonoBehaviour, IVkManager
                 if (_onVkFriendInvited != null)
                     _onVkFriendInvited(isSuccess);
 
-                _waitFriendInnvite = false;
+                _waitFriendInvite = false;
                 break;
         }
         Debug.Log("VK Plugin action: " + action);
