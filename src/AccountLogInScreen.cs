@@ -10,7 +10,7 @@ public class AccountLogInScreen : IScreen
 
 		void Start ()
 		{
-				loginBtn.onClick.Add (new EventDelegate (OnButonLoginClick));
+				loginBtn.onClick.Add (new EventDelegate (OnButtonLoginClick));
 				laterBtn.onClick.Add (new EventDelegate (OnButtonLaterClick));
 		}
 
@@ -34,7 +34,7 @@ public class AccountLogInScreen : IScreen
 				NavigateFrom ();
 		}
 
-		public void OnButonLoginClick ()
+		public void OnButtonLoginClick ()
 		{
 				VkApi.VkApiInstance.Login ();
 		}

@@ -46,7 +46,7 @@ public class DonutGenerator : SingletonMonoBehaviour<DonutGenerator>
 
     void Restart()
     {
-        nextSegmentPoint = carDistance + MathUtils.GetRandomRage(freeSegment);
+        nextSegmentPoint = carDistance + MathUtils.GetRandomRange(freeSegment);
         nextDonutPoint = nextSegmentPoint;
         working = false;
         foreach(Collectible donut in donuts)
@@ -78,14 +78,14 @@ public class DonutGenerator : SingletonMonoBehaviour<DonutGenerator>
                     // Each boundary flips the mode and schedules the next boundary from that
                     // mode's length range.
                     working = !working;
-                    nextSegmentPoint += MathUtils.GetRandomRage(working ? collectibleSegment : freeSegment);
+                    nextSegmentPoint += MathUtils.GetRandomRange(working ? collectibleSegment : freeSegment);
                     // A new donut stretch starts spawning at the current point.
                     nextDonutPoint = interestingPoint;
                 }
 
                 if (working && interestingPoint >= nextDonutPoint)
                 {
-                    nextDonutPoint += MathUtils.GetRandomRage(distBetweenDonuts);
+                    nextDonutPoint += MathUtils.GetRandomRange(distBetweenDonuts);
 
                     float x = Road.instance.GetLaneOffset(GetLaneRoadIdx());
                     Collectible donut = Instantiate(donutPrefab);

@@ -128,7 +128,7 @@ public static class GameObjectUtils
         }
     }
 
-    public static void DestroyAllChildrenImidiate(this Transform transform)
+    public static void DestroyAllChildrenImmediate(this Transform transform)
     {
         // DestroyImmediate removes a child at once, so the loop goes backwards to keep indices
         // valid.

@@ -256,7 +256,7 @@ public class LeaderBoardScreen : IScreen
     {
         loadingPopup.Hide();
         SetVkButtonsVisible(true);
-        ScreenController.instance.ShowBackButon();
+        ScreenController.instance.ShowBackButton();
         SetState(LeaderBoardScreenState.ShowLeaderBoards);
     }
 
@@ -460,7 +460,7 @@ public class LeaderBoardScreen : IScreen
                 leaderBoardScreenInput.inputAccept = true;
                 googlePlayButton.gameObject.SetActive(true);
                 leaderBoardAnimator.SetTrigger(AnimatorLeaderBoardOnTriggerKey);
-                ScreenController.instance.ShowBackButon();
+                ScreenController.instance.ShowBackButton();
                 SetConfirmJoinDialogVisibility(idGroupVkGames, false);
                 SetConfirmJoinDialogVisibility(idOurVkGames, false);
                 break;
@@ -469,7 +469,7 @@ public class LeaderBoardScreen : IScreen
                 leaderBoardScreenInput.inputAccept = true;
                 googlePlayButton.gameObject.SetActive(true);
                 leaderBoardAnimator.SetTrigger(AnimatorLeaderBoardOffTriggerKey);
-                ScreenController.instance.ShowBackButon();
+                ScreenController.instance.ShowBackButton();
                 SetConfirmJoinDialogVisibility(idGroupVkGames, false);
                 SetConfirmJoinDialogVisibility(idOurVkGames, false);
                 SetVkButtonsVisible(true);

@@ -23,7 +23,7 @@ public static class MathUtils
 	/// <summary>
 	/// Float Range: a random value between v.x and v.y, both ends included.
 	/// </summary>
-	public static float GetRandomRage(Vector2 v)
+	public static float GetRandomRange(Vector2 v)
 	{
         return UnityEngine.Random.Range(v.x, v.y);
     }

@@ -215,7 +215,7 @@ public class ScreenController : SingletonMonoBehaviour<ScreenController>
         _widgetBackButton.gameObject.SetActive(false);
     }
 
-    public void ShowBackButon()
+    public void ShowBackButton()
     {
         if (_widgetBackButton)
         {

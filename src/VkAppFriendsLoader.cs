@@ -6,7 +6,7 @@ using com.calroRix.VkUnityPlugin;
 using com.calroRix.VkUnityPlugin.MiniJSON;
 
 /// <summary>
-/// Loads one page of friends for invites or requests; VkUserList, TotalFriedsCount and Error hold
+/// Loads one page of friends for invites or requests; VkUserList, TotalFriendsCount and Error hold
 /// the result once the Load coroutine ends.
 /// </summary>
 public class VkAppFriendsLoader {
@@ -14,7 +14,7 @@ public class VkAppFriendsLoader {
     private const string TypeRequest = "request";
 
     public List<VKUser> VkUserList { get; private set; }
-    public int TotalFriedsCount { get; private set; }
+    public int TotalFriendsCount { get; private set; }
     public string Error { get; private set; }
 
 
@@ -83,7 +83,7 @@ public class VkAppFriendsLoader {
 
         // This count is the server's total, not the size of this page, so it can be larger than
         // VkUserList.Count.
-        TotalFriedsCount = Convert.ToInt32(obj["count"]);
+        TotalFriendsCount = Convert.ToInt32(obj["count"]);
 
         var items = (List<object>)obj["items"];
         foreach (var item in items)

@@ -50,7 +50,7 @@ public class VkFriendRequestItem : MonoBehaviour
             _addButton.gameObject.SetActive(true);
         }
         // Any attempted invite, successful or not, hides the button for the rest of the list load.
-        if (VkFriendsListComponent.TryedInvitedPlayers.Contains(_vkUser.id))
+        if (VkFriendsListComponent.TriedInvitedPlayers.Contains(_vkUser.id))
         {
             _addButton.gameObject.SetActive(false);
         }
@@ -104,7 +104,7 @@ public class VkFriendRequestItem : MonoBehaviour
         // The analytics event reports failures too, not only successful invites.
         bool success = string.IsNullOrEmpty(loader.Error) && loader.Success;
 
-        VkFriendsListComponent.TryedInvitedPlayers.Add(vkUser.id);
+        VkFriendsListComponent.TriedInvitedPlayers.Add(vkUser.id);
         if (_vkUser.id == vkUser.id)
             _addButton.gameObject.SetActive(false);
         FacebookHelper.AppEvent(FacebookHelper.Event.InviteFriend, null, new System.Collections.Generic.Dictionary<FacebookHelper.EventParameter, object>()

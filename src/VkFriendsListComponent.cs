@@ -19,7 +19,7 @@ public class VkFriendsListComponent : MonoBehaviour
 
 	[SerializeField] 
 	private UIPanel scrollPanel;
-	public static List<long> TryedInvitedPlayers = new List<long>();
+	public static List<long> TriedInvitedPlayers = new List<long>();
 
     /// <summary>
     /// The scroll view is enabled only when there are more friends than this.
@@ -40,7 +40,7 @@ public class VkFriendsListComponent : MonoBehaviour
 	{
 		// Replaces the attempted-invite list, so a fresh load shows add buttons again for earlier
 		// failures.
-		TryedInvitedPlayers = new List<long>();
+		TriedInvitedPlayers = new List<long>();
 		IsLoading = true;
 		StopCoroutine("LoadMoreFriends");
 		Error = null;
@@ -59,7 +59,7 @@ public class VkFriendsListComponent : MonoBehaviour
 	    }
 
 		_vkUsers = _vkUsers.Concat(vkRequestFriendsLoader.VkUserList);
-		_totalCount = vkRequestFriendsLoader.TotalFriedsCount;
+		_totalCount = vkRequestFriendsLoader.TotalFriendsCount;
 		// The wrap content runs through negative indices; index 0 is an empty spacer and -n is
 		// friend n-1, so minIndex covers all friends, e.g. 300 friends gives -301.
 		usersListGrid.minIndex = -1 - _totalCount;

@@ -12,7 +12,7 @@ public class VkFriendsLoader
     }
 
     public List<VKUser> VkUserList { get; private set; }
-    public int TotalFriedsCount { get; private set; }
+    public int TotalFriendsCount { get; private set; }
     public string Error { get; private set; }
 
     private bool _isLoading;
@@ -64,7 +64,7 @@ public class VkFriendsLoader
         var json = Json.Deserialize(response) as Dictionary<string, object>;
         json = json["response"] as Dictionary<string, object>;
 
-        TotalFriedsCount = Convert.ToInt32(json["count"]);
+        TotalFriendsCount = Convert.ToInt32(json["count"]);
 
         var users = (List<object>)json["items"];
         foreach (object u in users)

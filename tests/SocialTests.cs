@@ -173,7 +173,7 @@ namespace Tests
                 var friends = new VkFriendsLoader();
                 RunLoader(play, friends.Load(10, 0));
                 Assert.Null(friends.Error);
-                Assert.Equal(3, friends.TotalFriedsCount);
+                Assert.Equal(3, friends.TotalFriendsCount);
                 Assert.Contains(friends.VkUserList, u => u.first_name == "Olga");
             }
         }
