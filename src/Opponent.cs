@@ -9,8 +9,6 @@ using CodeStage.AntiCheat.ObscuredTypes;
 /// </summary>
 public class Opponent : MonoBehaviour
 {
-    private const float KmHToMps = 0.2777778f;
-
     [SerializeField] private Collectible collectiblePrefab;
     [SerializeField] private float        distanceToPlayer  = 100f;
     [SerializeField] private float        criticalDistance  = 10f;
@@ -114,8 +112,8 @@ public class Opponent : MonoBehaviour
         // so the cap wins.
         desiredSpeed = Mathf.Clamp(
             playerSpeed + (distanceToPlayer - relativeZDistance) / Time.deltaTime,
-            minSpeed * KmHToMps,
-            desiredSpeed * KmHToMps);
+            minSpeed * Speed.KmHToMs,
+            desiredSpeed * Speed.KmHToMs);
 
         // Past the leave point the car races off and drops its siren and marker; the object stays
         // until OpponentGenerator replaces it.

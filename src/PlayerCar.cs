@@ -8,10 +8,6 @@ using UnityEngine;
 /// </summary>
 public class PlayerCar : MonoBehaviour
 {
-    /// <summary>
-    /// 1/3.6; SpeedInKmH converts back with 3.6.
-    /// </summary>
-    private const float KmHToMps = 0.2777778f;
     private const float VerticalPositionToAssumeCarHasFallDown = -1f;
 
     [SerializeField] private ObscuredInt   hp                          = 1;
@@ -126,7 +122,7 @@ public class PlayerCar : MonoBehaviour
         // hp is the maximum; with the default of 1 the first hit is fatal.
         _hp = hp;
         _stateVertical = StateVertical.Normal;
-        _speed = speedInKmH * KmHToMps;
+        _speed = speedInKmH * Speed.KmHToMs;
         _carController = GetComponent<CarController>();
         // Lane 2 is also where PlayerCarLibrary.CreateCar places the car.
         _carController.Init(Road.LaneInCenter, timeToLaneSwitch);
@@ -278,7 +274,7 @@ public class PlayerCar : MonoBehaviour
                 GamePlay.playerCamera.state = PlayerCamera.State.Normal;
                 SetJitter(0);
                 cachedRigidbody.velocity = Vector3.Scale(cachedRigidbody.velocity, new Vector3(1, 0, 1));
-                _carController.Speed = speedInKmH*KmHToMps;
+                _carController.Speed = speedInKmH*Speed.KmHToMs;
                 break;
             case GamePlay.State.PlayingGame:
                 _invulnarabilityTimer = Mathf.Max(_invulnarabilityTimer-Time.deltaTime, 0.0f);
@@ -323,7 +319,7 @@ public class PlayerCar : MonoBehaviour
                 SetJitter(_jitterOnBreaks * tj);
 
                 //set speed
-                float desiredSpeed = speedInKmH * KmHToMps;
+                float desiredSpeed = speedInKmH * Speed.KmHToMs;
                 // Once the timer drops below 0 the state is Normal in the same frame, so the base
                 // speed applies at once.
                 if (_stateVertical != StateVertical.Normal)
@@ -336,11 +332,11 @@ public class PlayerCar : MonoBehaviour
 
                     if (_stateVertical == StateVertical.Boost)
                     {
-                         desiredSpeed = speedInKmHBoost *KmHToMps;
+                         desiredSpeed = speedInKmHBoost *Speed.KmHToMs;
                     }
                     else if (_stateVertical == StateVertical.Brakes)
                     {
-                         desiredSpeed = speedInKmHBrakes*KmHToMps;
+                         desiredSpeed = speedInKmHBrakes*Speed.KmHToMs;
                     }
                 }
                 // Vertical speed is zeroed so the car stays on the road.
