@@ -12,7 +12,7 @@ public partial class GameObjectPool
     {
         if (prefab == null)
         {
-            return (T)null;
+            return null;
         }
         GameObject key = prefab.gameObject;
         List<GameObject> free;
@@ -30,7 +30,7 @@ public partial class GameObjectPool
         }
         if (go == null)
         {
-            go = (GameObject)Object.Instantiate(key);
+            go = Object.Instantiate(key);
             go.transform.parent = transform;
         }
 

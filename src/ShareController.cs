@@ -13,7 +13,7 @@ public static class ShareController
     /// </summary>
     public static void ShareScreenshot(Texture texture, GameObject picturePrefab, string subject, string body)
     {
-        var picture = (GameObject)Object.Instantiate(picturePrefab);
+        var picture = Object.Instantiate(picturePrefab);
         picture.SetActive(true);
         picture.GetComponentInChildren<UITexture>().mainTexture = texture;
         Texture2D image = RTImage.GetByCamera(picture.GetComponentInChildren<Camera>(), texture.width, texture.height);
